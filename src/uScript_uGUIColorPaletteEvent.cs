@@ -1,11 +1,11 @@
 //uScript Generated Code - Build 1.0.3001
 using UnityEngine;
+using Daltalia.UI;
 
 #pragma warning disable 1591
 
 /// <summary>
-/// This event never raises ColorChanged: nothing subscribes in OnEnable, so the event exists only
-/// as a node output.
+/// Raises ColorChanged with each colour picked on the ColorPalette this node sits on.
 /// </summary>
 public class uScript_uGUIColorPaletteEvent : uScriptEvent
 {
@@ -31,12 +31,24 @@ public class uScript_uGUIColorPaletteEvent : uScriptEvent
         remove { this.colorChanged -= value; }
     }
 
+    ColorPalette palette;
+
     void OnEnable()
     {
+        palette = GetComponent<ColorPalette>();
+        if (palette != null)
+            palette.SelectedColorChanged += OnSelectedColorChanged;
     }
 
     void OnDisable()
     {
+        if (palette != null)
+            palette.SelectedColorChanged -= OnSelectedColorChanged;
+    }
+
+    void OnSelectedColorChanged(Color color)
+    {
+        this.colorChanged(this, new ColorChangedEventArgs(color));
     }
 }
 

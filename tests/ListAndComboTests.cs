@@ -81,15 +81,14 @@ public class ListViewTests : TestBase
   {
     Player.BuildScene();
     Canvas canvas = Host.NewCanvas("Canvas");
-    GameObject go = Ui.Rect("List", null, 0f, 0f, 200f, 400f);
+    // Loaded with its scene, never reparented.
+    GameObject go = Ui.Rect("List", canvas.transform, 0f, 0f, 200f, 400f);
     go.AddComponent<RectTransformsAlphaSortProvider>();
-    var list = go.AddComponent<ListViewImpl>();
-    go.transform.SetParent(canvas.transform, false);
+    var list = Ui.Add<ListViewImpl>(go, l => l.ItemsOrder = ListViewImpl.Order.CustomSort);
     foreach(string name in new[] { "pear", "apple", "fig" })
     {
       Item(name, go.transform, 0f);
     }
-    list.ItemsOrder = ListViewImpl.Order.CustomSort;
     Assert.Equal(new[] { "apple", "fig", "pear" }, Names(list.Items));
 
     var holder = Ui.Add<ListViewSelectionHolder>(new GameObject("holder"), h => h.ListView = list);
@@ -106,7 +105,8 @@ public class ListViewTests : TestBase
 
 public class ComboBoxTests : TestBase
 {
-  internal static T Combo<T>(Transform canvas) where T : ComboBox
+  /// <summary>With a caption, the list's first child is a plain text and its order is uncontrolled.</summary>
+  internal static T Combo<T>(Transform canvas, string caption = null) where T : ComboBox
   {
     GameObject root = Ui.Rect("Combo", canvas, 0f, 600f, 200f, 40f);
     root.SetActive(false);
@@ -116,7 +116,16 @@ public class ComboBoxTests : TestBase
     GameObject popup = Ui.Rect("PopUpWindow", root.transform, 0f, 0f, 200f, 400f);
     popup.SetActive(false);
     popup.AddComponent<Window>();
-    ListViewTests.List(popup.transform, "one", "two", "three");
+    ListViewImpl list = ListViewTests.List(popup.transform, "one", "two", "three");
+    if(caption != null)
+    {
+      list.ItemsOrder = ListViewImpl.Order.Uncontrolled;
+      Ui.Rect(caption, list.transform, 0f, 400f, 200f, 20f).AddComponent<Text>();
+      for(int i = 0; i < 3; i++)
+      {
+        list.transform.GetChild(0).SetAsLastSibling();
+      }
+    }
     var combo = root.AddComponent<T>();
     root.SetActive(true);
     return combo;

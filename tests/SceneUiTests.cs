@@ -63,12 +63,17 @@ public class RelativeToCameraTests : TestBase
     // Half way through the text's fade range; past the icon's.
     Assert.Equal(0.5f, faded.transform.Find("Text").GetComponent<Text>().color.a, 3);
     Assert.Equal(new Color(1f, 0f, 0f, 0.2f), faded.transform.Find("Icon").GetComponent<Image>().color);
-    // 175 is 3/8 of the way from near to far: the scale gives 5/8 of its span.
-    Assert.Equal(0.9375f, scaled.transform.localScale.x, 3);
+    // 175 is 3/8 of the way from near to far: the scale gives the minimum and 5/8 of its span.
+    Assert.Equal(1.4375f, scaled.transform.localScale.x, 3);
     Assert.Equal(175f, scaled.transform.position.z, 3);
-    Assert.Equal(new Vector2(40f, 20f), ((RectTransform)sized.transform).sizeDelta);
+    Assert.Equal(new Vector2(60f, 30f), ((RectTransform)sized.transform).sizeDelta);
     Assert.Equal("175", sized.transform.Find("Distance/Text").GetComponent<Text>().text);
     Assert.Equal(new Vector2(60f, 30f), ((RectTransform)kept.transform).sizeDelta);
+    // Nearer than the near distance, the labels take their maximum.
+    camera.transform.position = new Vector3(0f, 0f, 150f);
+    Host.Frame();
+    Assert.Equal(2f, scaled.transform.localScale.x, 3);
+    Assert.Equal(new Vector2(100f, 50f), ((RectTransform)sized.transform).sizeDelta);
 
     camera.transform.position = new Vector3(0f, 0f, -200f);
     Host.Frame();

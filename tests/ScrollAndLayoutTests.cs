@@ -223,6 +223,10 @@ public class LayoutTests : TestBase
     Ui.Rect("A", canvas.transform, 100f, 100f, 50f, 30f).transform.SetParent(box.transform, true);
     Ui.Rect("B", canvas.transform, 120f, 150f, 100f, 20f).transform.SetParent(box.transform, true);
     Assert.Equal(new Vector2(120f, 70f), ((RectTransform)box.transform).sizeDelta);
+    // The last child leaving leaves an empty content, not an infinite one.
+    box.transform.GetChild(1).SetParent(canvas.transform, true);
+    box.transform.GetChild(0).SetParent(canvas.transform, true);
+    Assert.Equal(Vector2.zero, ((RectTransform)box.transform).sizeDelta);
   }
 
   [Fact]

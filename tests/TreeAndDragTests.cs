@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Daltalia.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -100,6 +101,21 @@ public class TreeViewTests : TestBase
     gun.RemoveNode(barrel);
     Assert.Null(barrel.Parent);
     Assert.Empty(gun.ChildNodes);
+  }
+
+  [Fact]
+  public void ANodeAddedToARunningTreeIsSelectable()
+  {
+    Player.BuildScene();
+    Canvas canvas = Host.NewCanvas("Canvas");
+    TreeViewImpl tree = Tree(canvas);
+    typeof(TreeViewImpl).GetField("keepDisabledItemsInSelection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tree, false);
+    Host.Frame(3);
+    TreeNodeImpl gun = Node("Gun", canvas);
+    tree.AddNode(gun);
+    Host.Frame(3);
+    Host.Click(Row(gun));
+    Assert.Equal(new[] { "Gun" }, Names(tree.SelectedNodes));
   }
 
   [Fact]

@@ -98,8 +98,9 @@ public class uGUIEventNodesTests : TestBase
       c.AlphaScrollbar = alpha.AddComponent<ExtendedScrollbar>();
     });
     alpha.AddComponent<uScript_uGUIColorSelectControlEvents>().ColorChanged += (s, e) => heard.Add("colour " + e.CurrentColor);
+    control.ColorPalette.gameObject.AddComponent<uScript_uGUIColorPaletteEvent>().ColorChanged += (s, e) => heard.Add("palette red " + e.SelectedColor.r);
     Host.Click(new Vector2(125f, 105f));
-    Assert.Equal(new[] { "colour " + new Color(1f, 0f, 0f, 1f) }, heard);
+    Assert.Equal(new[] { "colour " + new Color(1f, 0f, 0f, 1f), "palette red 1" }, heard);
   }
 }
 
@@ -137,6 +138,10 @@ public class uGUIActionNodesTests : TestBase
 
     Node<uScriptAct_uGUISetToggleState>().True(toggle);
     Node<uScriptAcr_uGUIComboBoxSetSelectedIndex>().SetValue(combo.gameObject, 2);
+    ComboBox captioned = ComboBoxTests.Combo<ComboBox>(canvas.transform, "Parts");
+    // The caption is no item: the second item is at index 1.
+    Node<uScriptAcr_uGUIComboBoxSetSelectedIndex>().SetValue(captioned.gameObject, 1);
+    Assert.Equal("two", captioned.SelectedItem.Name);
     Node<uScriptAct_uGUIFloatInputFieldSetValue>().SetValue(number.gameObject, 1.25f);
     Node<uScriptAct_uGUIColorSelectControlSetColor>().SetColor(alpha, Color.red);
     Assert.Empty(heard);

@@ -28,7 +28,7 @@ namespace Daltalia.UI
 
         private Bounds GetBounds()
         {
-            if (content == null)
+            if (content == null || content.childCount == 0)
                 return new Bounds();
 
             var vectorMin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);

@@ -243,7 +243,8 @@ namespace Daltalia.UI
             foreach (Transform childTransform in transform)
             {
                 var item = childTransform.gameObject.GetInterface<ListItem>();
-                AttachItem(item);
+                if (item != null)
+                    AttachItem(item);
             }
         }
 
@@ -356,6 +357,11 @@ namespace Daltalia.UI
                 itemsList.Clear();
                 itemsList.AddRange(sortedItems);
             }
+        }
+        protected override void Awake()
+        {
+            base.Awake();
+            UpdateCustomizationInterfaces();
         }
         protected override void OnTransformParentChanged()
         {

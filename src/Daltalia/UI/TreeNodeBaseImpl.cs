@@ -438,11 +438,11 @@ namespace Daltalia.UI
         {
             base.OnTransformParentChanged();
           
-            // The parent node is refreshed only while active, but the host tree view is always
-            // looked up again.
+            // The parent node is refreshed, and the host tree view told of the enabled node, only
+            // while active, but the host tree view is always looked up again.
             if (enabled && gameObject.activeInHierarchy)
             {
-                UpdateParentNode();
+                UpdateAttachPoint();
             }
 
             UpdateHostTreeView();

@@ -51,9 +51,9 @@ namespace Daltalia.UI.RelativeToCamera.Scalable
 			float usedScale = (usedDist - settings.minScaleDistance) / (settings.maxScaleDistance - settings.minScaleDistance);
 			usedScale = 1 - usedScale;
 
-			// With minScale 0.5 and maxScale 2, a factor of 0.75 gives 1.125, then it is kept
+			// With minScale 0.5 and maxScale 2, a factor of 0.75 gives 1.625, then it is kept
 			// between the two.
-			float newScale = usedScale * (settings.maxScale - settings.minScale);
+			float newScale = usedScale * (settings.maxScale - settings.minScale) + settings.minScale;
 
 			if (newScale < settings.minScale) newScale = settings.minScale;
 			if (newScale > settings.maxScale) newScale = settings.maxScale;

@@ -79,10 +79,10 @@ namespace Daltalia.UI.RelativeToCamera.Scaler
 			}
 			else
 			{
-				// Span times scale, then clamped per axis; minSize 20, maxSize 100 and scale 0.5
-				// give 40.
+				// Span times scale plus the minimum, then clamped per axis; minSize 20, maxSize 100
+				// and scale 0.5 give 60.
 				var deltaSize = settings.maxSize - settings.minSize;
-				newSize = new Vector2(deltaSize.x * usedScale, deltaSize.y * usedScale);
+				newSize = new Vector2(deltaSize.x * usedScale, deltaSize.y * usedScale) + settings.minSize;
 				if (newSize.x > settings.maxSize.x)
 				{
 					newSize.x = settings.maxSize.x;
