@@ -55,7 +55,7 @@ public class CameraTests : TestBase
       holder.smoothFilterSettings = new SmoothTransformController.Settings();
       c.settingsValues.Add(holder);
     };
-    var plain = MakeCamera<UnityCamera>("Plain", Vector3.zero, Quaternion.identity, smoothing, rig.transform);
+    var plain = MakeCamera<UnityCamera>("Plain", Vector3.zero, Quaternion.identity, null, rig.transform);
     var smooth = MakeCamera<UnityCamera>("Smooth", new Vector3(0f, 0f, 5f), Quaternion.identity, smoothing, rig.transform);
     registrator.initialCamera = smooth;
     rig.SetActive(true);
@@ -239,6 +239,10 @@ public class CameraTests : TestBase
     // Zooming out stops at the largest zoom: 300 less the start offset of 220 - 50.
     Action(typeof(TopViewCameraMechanicImpl), "ZoomInOutCenter").Invoke(-100f);
     Assert.Equal(130f, eye.transform.position.y, 2);
+    // Zooming in toward a corner stops at the smallest zoom: 1 less the offset.
+    Host.MousePosition = Vector3.zero;
+    Action(typeof(TopViewCameraMechanicImpl), "ZoomInOut").Invoke(100f);
+    Assert.Equal(-169f, eye.transform.position.y, 2);
   }
 
   [Fact]
@@ -264,9 +268,15 @@ public class CameraTests : TestBase
     Host.Frame();
     Assert.Equal(new[] { "down", "up", "x 2", "x 2" }, calls.OrderBy(c => c));
 
+    // Removing the key handlers keeps the axis handler.
+    input.RemoveAllButtonUpDownHandlers();
+    calls.Clear();
+    Host.ReleaseKey(KeyCode.UpArrow);
+    Host.Frame();
+    Assert.Equal(new[] { "x 2" }, calls);
+
     input.Deactivate();
     Assert.False(container.Resolve<CursorLocker>().CursorLocked);
     input.RemoveAllAxisHandlers();
-    input.RemoveAllButtonUpDownHandlers();
   }
 }

@@ -101,6 +101,8 @@ public class InputTests : TestBase
     var first = new First();
     var second = new Second();
     input.Subscribe((Touches.EventTarget)first);
+    // Subscribing again keeps one entry.
+    input.Subscribe((Touches.EventTarget)first);
     input.Subscribe((Touches.EventTarget)second, 2);
     input.Subscribe(first, "Horizontal", Axis.SendMode.EachFrame);
     input.Subscribe(second, "Vertical", Axis.SendMode.WhenChanged);
@@ -123,5 +125,10 @@ public class InputTests : TestBase
     // The second target follows finger 2 only, and takes it.
     Assert.Equal(new[] { "Began 1 (5.0, 6.0)" }, first.Events.Where(e => e.Contains("(")));
     Assert.Equal(new[] { "Moved 2 (7.0, 8.0)" }, second.Events.Where(e => e.Contains("(")));
+
+    input.Unsubscribe((Touches.EventTarget)first);
+    Host.SetTouches(new Touch { fingerId = 1, position = new Vector2(9f, 9f), phase = TouchPhase.Moved });
+    Host.Frame();
+    Assert.Single(first.Events, e => e.Contains("("));
   }
 }

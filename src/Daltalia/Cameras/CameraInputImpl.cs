@@ -114,7 +114,7 @@ namespace Daltalia.Cameras
 
         public void RemoveAllButtonUpDownHandlers()
         {
-            inputSystem.UnsubscribeAll(this);
+            inputSystem.Unsubscribe((Keyboard.EventTarget)this);
             nameToKeyUpHandlerDictionary.Clear();
             nameToKeyDownHandlerDictionary.Clear();
         }

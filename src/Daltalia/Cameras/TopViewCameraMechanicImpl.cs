@@ -133,12 +133,12 @@ namespace Daltalia.Cameras
             // startValueYDelta puts height in zoom units, so defaultZoom matches the starting
             // height.
             var everyCamerasPos = delta.y + controller.LogicalPosition.y + startValueYDelta;
-            // Pulls delta back along the ray. With a straight-down ray, minZoom 1 and a predicted
-            // -9, the correction adds 10 to y, giving 1.
+            // Pulls delta back along the ray until the height is at the limit. With a straight-down
+            // ray, minZoom 1 and a predicted -9, the correction adds 10 to y, giving 1.
             if (everyCamerasPos < settings.minZoom)
-                delta -= ray.direction * (settings.minZoom - everyCamerasPos);
+                delta -= ray.direction * ((everyCamerasPos - settings.minZoom) / ray.direction.y);
             else if (everyCamerasPos > settings.maxZoom)
-                delta -= ray.direction * (settings.maxZoom - everyCamerasPos);
+                delta -= ray.direction * ((everyCamerasPos - settings.maxZoom) / ray.direction.y);
 
             // Moving does not magnify an orthographic view, so the size changes instead. The
             // camera is moved temporarily to find how the cursor's point on the y=0 plane shifts,

@@ -11,7 +11,7 @@ namespace Daltalia.Cameras {
     /// first access to TransformController.
     /// </summary>
     public class UnityCamera : MonoBehaviourInject, DaltaliaCamera {
-        [Inject] private readonly Func<string, TransformController> controllerFactory;
+        [Inject] private readonly Func<string, IEnumerable<ContextOverride>, TransformController> controllerFactory;
         [Inject] private readonly Func<CharacterControllerFilterFactoryParams, TransformControllerFilter>
             controllerFilterFactory;
         [Inject] private readonly CameraManager cameraManager;
@@ -105,8 +105,10 @@ namespace Daltalia.Cameras {
         }
 
         protected virtual TransformController CreateRootController() {
+            // The factory resolves on the root container, so the controlled object is handed on.
             return this.enableSmoothFilter ? (TransformController) this.smoothTransformController : 
-                this.controllerFactory(TransformControllerImpl.Tag);
+                this.controllerFactory(TransformControllerImpl.Tag, new ContextOverride[] {
+                    new DependecyOverride(typeof(GameObject), "controlledTransform", this.gameObject) });
         }
 
         protected virtual TransformController CreateController() {

@@ -71,6 +71,7 @@ namespace Daltalia.Input
 			public void Subscribe(EventTarget target)
 			{
 				var priority = priorityManager.GetHandlerPriority<Event>(target);
+				subscribedTouches.RemoveItem(target);
 				subscribedTouches.Add(target, priority);
 			}
 
@@ -80,6 +81,7 @@ namespace Daltalia.Input
 			public void Subscribe(EventTarget target, int fingerId)
 			{
 				var priority = priorityManager.GetHandlerPriority<Event>(target);
+				subscribedTouches.RemoveItem(target);
 				subscribedTouches.Add(target, priority);
 
 				fingerIds[target] = fingerId;
