@@ -14,7 +14,7 @@ using Xunit;
 
 public class ContentStatesTests : TestBase
 {
-  /// <summary>The states a scene's content holds: Stage (Current, Future) and Time (Day, Night).</summary>
+  /// <summary>The states a scene's content holds: Stage (Current, Future) and Time (Day, Night (Dusk)).</summary>
   static ContentStatesManager Content()
   {
     var manager = RootContext.GetContainer().Resolve<ContentStatesManager>();
@@ -23,8 +23,13 @@ public class ContentStatesTests : TestBase
     stage.AddSubstate("Future");
     ContentState time = manager.CreateState("Time");
     time.AddSubstate("Day");
-    time.AddSubstate("Night");
+    time.AddSubstate("Night").AddSubstate("Dusk");
     return manager;
+  }
+
+  static string Tree(IEnumerable<ContentState> states, string separator = "; ")
+  {
+    return string.Join(separator, states.Select(s => s.Name + (s.Substates.Any() ? "(" + Tree(s.Substates, ", ") + ")" : "")));
   }
 
   static ContentState Find(ContentStatesManager manager, string name) { return manager.States.SelectMany(s => s.Substates).Single(s => s.Name == name); }
@@ -34,6 +39,8 @@ public class ContentStatesTests : TestBase
   {
     Player.BuildScene();
     UnityContainer container = RootContext.GetContainer();
+    // A first run has no saved file to load.
+    container.Resolve<ContentStatesSerializer>().LoadContentStatesManager();
     ContentStatesManager manager = Content();
     ContentState current = Find(manager, "Current"), future = Find(manager, "Future");
     var changes = new List<string>();
@@ -59,6 +66,8 @@ public class ContentStatesTests : TestBase
     Assert.Same(manager.States.First(), serializer.LoadStatesArray(saved).First());
     Assert.Equal(1, serializer.LoadContentStateSwitcher(serializer.SaveStatesArray(new[] { current, future })).ActiveState);
     serializer.SaveContentStatesManager();
+    serializer.LoadContentStatesManager();
+    Assert.Equal("Stage(Current, Future); Time(Day, Night(Dusk))", Tree(manager.States));
 
     // A new run reads the manager back, flags and all.
     Restart();
@@ -66,7 +75,7 @@ public class ContentStatesTests : TestBase
     container = RootContext.GetContainer();
     container.Resolve<ContentStatesSerializer>().LoadContentStatesManager();
     manager = container.Resolve<ContentStatesManager>();
-    Assert.Equal(new[] { "Stage", "Time" }, manager.States.Select(s => s.Name));
+    Assert.Equal("Stage(Current, Future); Time(Day, Night(Dusk))", Tree(manager.States));
     Assert.True(Find(manager, "Future").Active && Find(manager, "Current").Default);
     ContentState fresh = container.Resolve<ContentStatesSerializer>().LoadStatesArray("[{\"guid\":\"" + Guid.NewGuid() + "\",\"name\":\"Evening\"}]").Single();
     Assert.Equal("Evening", fresh.Name);

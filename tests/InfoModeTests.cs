@@ -147,7 +147,13 @@ public class InfoModeTests : TestBase
     Assert.True(scene.Ui.SingleShotButton.activeSelf && !scene.Ui.MultyShotButton.activeSelf);
     Host.Frame(10);
     scene.Buttons.ShootHold();
-    Host.Frame(60);
+    for(int i = 0; i < 60 && scene.Ui.BulletsText.text != "0/3"; i++)
+    {
+      Host.Frame();
+    }
+    // No shot clip follows the last round.
+    Assert.False(scene.Model.IsPlaying("Automatic_Shooting"));
+    Host.Frame(30);
     scene.Buttons.ShootRelease();
     Host.Frame(20);
     Assert.Equal("0/3", scene.Ui.BulletsText.text);
@@ -177,6 +183,18 @@ public class InfoModeTests : TestBase
     scene.Buttons.ToggleXRays();
     Assert.True(!scene.XRay.activeSelf && scene.Normal.activeSelf && toggled == false);
     InfoModeStateMachine.OnXRayToggled = null;
+
+    // A reload clicked as a burst spends the last round is not cut by the end of the burst.
+    scene.Buttons.ShootHold();
+    for(int i = 0; i < 60 && scene.Ui.BulletsText.text != "0/3"; i++)
+    {
+      Host.Frame();
+    }
+    Host.Frame();
+    scene.Buttons.Reload();
+    scene.Buttons.ShootRelease();
+    Host.Frame(60);
+    Assert.Equal("3/3", scene.Ui.BulletsText.text);
   }
 
   [Fact]

@@ -46,11 +46,12 @@ namespace Daltalia.ContentStates
 
         public void LoadContentStatesManager()
         {
-            var data = Misc.JsonSerialization.LoadData<List<StateData>>(ManagerPath);
-            manager.Clear();
-            foreach (var state in data)
+            // Known states stay as they are; the manager drops the states the file does not hold.
+            var data = Misc.JsonSerialization.LoadOrCreate<List<StateData>>(ManagerPath);
+            var loaded = data.Select(state => Load(state, manager.CreateState)).ToList();
+            foreach (var state in manager.States.Except(loaded).ToList())
             {
-                Load(state, manager.CreateState);
+                manager.Remove(state);
             }
         }
 

@@ -182,8 +182,8 @@ namespace Talrevan.InfoMode
         }
 
         /// <summary>
-        /// At least one loop clip always plays. isShooting is checked only after a full loop clip
-        /// and MultyShotEvent, so a stop takes effect at the end of the current shot.
+        /// At least one loop clip always plays. isShooting and the rounds are checked only after a
+        /// full loop clip and MultyShotEvent, so a stop takes effect at the end of the current shot.
         /// </summary>
         protected virtual IEnumerator MultyShootLoop()
         {
@@ -202,7 +202,7 @@ namespace Talrevan.InfoMode
 
                     machine.MultyShotEvent();
 
-                    if (isShooting == false)       // check if need more shots
+                    if (isShooting == false || machine.currentBullets <= 0)       // check if need more shots
                         toPlay = false;
                 }
 
