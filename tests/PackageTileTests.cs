@@ -72,14 +72,14 @@ public class PackageTileTests : TestBase
       Assert.Equal(0f, tile.ProgressImage.fillAmount);
       Assert.Contains("Analytics MainMenuEvent download=ak", Host.Log.Select(l => l.Substring(l.IndexOf(' ') + 1)));
 
-      // Held for a moment the press deletes nothing; held on, the package goes.
+      // Two presses of 1 s and 0.6 s delete nothing; one held on for 1.5 s, the package goes.
       tile.StartHoldingPress();
-      Host.Frame(30);
+      Host.Frame(60);
       tile.StopHoldingPress();
-      Host.Frame(90);
-      Assert.True(File.Exists(Path.Combine(Content.Installed("ak"), "main.ab")));
       tile.StartHoldingPress();
-      Host.Frame(100);
+      Host.Frame(36);
+      Assert.True(File.Exists(Path.Combine(Content.Installed("ak"), "main.ab")));
+      Host.Frame(64);
       Assert.False(Directory.Exists(Content.Installed("ak")));
       Assert.Equal("Download", Shown(tile));
 

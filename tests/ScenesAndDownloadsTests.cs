@@ -65,12 +65,16 @@ public class SceneSwitchingTests : TestBase
     Assert.Contains(Host.Errors, e => e.Contains("no main menu scene loaded"));
     scenes.LoadMainMenuSceneWithoutActivation();
     Host.Frame();
-    Assert.Equal("Loading_scene", Host.ActiveSceneName);
+    Assert.Equal("Loading_Scene", Host.ActiveSceneName);
+    // Without a main bundle the menu path opens the same loading scene.
+    scenes.LoadMenuScene();
+    Host.Frame(3);
+    Assert.Equal(2, Host.Log.Count(l => l.EndsWith("Scene loaded: Loading_Scene")));
 
     scenes.InitMainMenuScene(AssetBundle.LoadFromFile(BundleFile("menu.ab", "Assets/Scenes/MainMenu.unity\n")));
     scenes.LoadMainMenuSceneWithoutActivation();
     Host.Frame(10);
-    Assert.Equal("Loading_scene", Host.ActiveSceneName);
+    Assert.Equal("Loading_Scene", Host.ActiveSceneName);
     scenes.AllowActivate();
     Host.Frame();
     Assert.Equal("MainMenu", Host.ActiveSceneName);

@@ -116,13 +116,13 @@ namespace Talrevan.Loading
 		public void StartHoldingPress()
 		{
 			isHoldingPress = true;
-			StartCoroutine(HoldingToDelete());
+			StartCoroutine("HoldingToDelete");
 		}
 
 		public void StopHoldingPress()
 		{
 			isHoldingPress = false;
-			StopCoroutine(HoldingToDelete());
+			StopCoroutine("HoldingToDelete");
 		}
 
 		/// <summary>

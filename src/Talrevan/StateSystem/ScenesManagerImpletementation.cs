@@ -104,7 +104,7 @@ namespace Talrevan.StateSystem
 			if (MainMenuBundle == null)
 			{
 				Debug.LogWarning("no main menu scene loaded!");
-				SceneManager.LoadScene("Loading_scene");
+				SceneManager.LoadScene("Loading_Scene");
 			}
 			else
 			{
