@@ -207,6 +207,12 @@ public class InfoModeTests : TestBase
       s.text = new GameObject("Label", typeof(RectTransform)).AddComponent<Text>();
     });
     var rotation = new GameObject("Rotate").AddComponent<WeaponAutoRotation>();
+    // A shell case whose copies play their clip, and live as long as it plays.
+    var shellCase = new GameObject("Shell case");
+    Animation eject = new GameObject("Eject").AddComponent<Animation>();
+    eject.transform.SetParent(shellCase.transform);
+    eject.AddClip(Host.NewClip("Eject", 2f), "Eject");
+    scene.Spawner.AdditionalPrefabs = new List<Transform> { shellCase.transform };
     Host.Frame(20);
     scene.Fire();
     var dual = (InfoModeDualAnimations)scene.Machine.anim;
@@ -217,6 +223,7 @@ public class InfoModeTests : TestBase
     speed.OnClick();
     Assert.Equal("1/2", speed.text.text);
     Assert.Equal(0.5f, flash.playbackSpeed);
+    Assert.Equal(0.5f, GameObject.Find("Shell case(Clone)").GetComponentInChildren<Animation>()["Eject"].speed);
     Assert.Contains(Host.Log, l => l.EndsWith("Analytics WeaponTimeScaleEvent ak=1/2"));
     scene.Fire();
     Assert.Equal(0.5f, scene.Source.pitch);

@@ -216,9 +216,10 @@ public class SceneHelpersTests : TestBase
     var fall = new GameObject("Fall").AddComponent<Animation>();
     fall.transform.SetParent(shell.transform);
     fall.AddClip(Host.NewClip("fall", 0.5f), "fall");
-    fall.Play("fall");
     shell.AddComponent<TimedDestructor>();
     Host.Frame();
+    // The shell's animation plays its clip by itself; the shell stays while it plays.
+    Assert.True(shell != null);
     Assert.False(fire.activeSelf);
     gun.OnShoot();
     Host.Frame(61);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's animation, materials and particles. There is no skeleton or mesh: a legacy
-// Animation's states keep their time, which advances with the frames at their speed (after
+// Animation plays its default clip on its first frame (playAutomatically), before the scripts'
+// Start; its states keep their time, which advances with the frames at their speed (after
 // Update, before LateUpdate), stop at the clip's end by the wrap mode and call the clip's events
-// on the object's scripts. An Animator plays the states a host gave it, calling their
+// on the object's scripts; a copy keeps its clips. An Animator plays the states a host gave it, calling their
 // StateMachineBehaviours on entry and exit. Materials are names; particles keep their settings.
 using System;
 using System.Collections;
@@ -28,6 +29,7 @@ namespace UnityEngine
     public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
   }
 
+  [Serializable]
   public sealed class AnimationState
   {
     internal bool playing;
@@ -51,9 +53,11 @@ namespace UnityEngine
 
   public class Animation : Behaviour, IEnumerable
   {
-    readonly List<AnimationState> states = new List<AnimationState>();
+    List<AnimationState> states = new List<AnimationState>();
+    internal bool started;
 
     public AnimationClip clip { get; set; }
+    public bool playAutomatically { get; set; } = true;
     public bool isPlaying { get { return states.Any(s => s.playing); } }
 
     public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }

@@ -196,6 +196,14 @@ namespace UnityEngine
       Time.unscaledTimeValue += DeltaTime;
       Input.BeginFrame();
 
+      foreach(Animation animation in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).Where(a => a.enabled && !a.started).ToArray())
+      {
+        animation.started = true;
+        if(animation.playAutomatically)
+        {
+          animation.Play();
+        }
+      }
       foreach(MonoBehaviour behaviour in pendingStart.ToArray())
       {
         if(behaviour.destroyed)
