@@ -13,16 +13,6 @@ using Xunit;
 
 public class TrainerPartsTests : TestBase
 {
-  /// <summary>The model's Animator with a state that the Mecanim handle reports the end of.</summary>
-  static MechanimStatesHandle PageState(GameObject model)
-  {
-    var animator = model.AddComponent<Animator>();
-    var handle = ScriptableObject.CreateInstance<MechanimStatesHandle>();
-    Host.AddAnimatorState(animator, "Turn", 0.5f, handle);
-    animator.Play("Turn");
-    return handle;
-  }
-
   [Fact]
   public void PageArrowAndSubPartActionsEndWhenTheirAnimationDoes()
   {
@@ -47,10 +37,9 @@ public class TrainerPartsTests : TestBase
       }
       return null;
     });
-    PageState(scene.Starter.gameObject);
     Host.Frame(2);
     scene.Take(scene.Parts[0]);
-    // The page opens once the model's state has ended, and the step ends with a click on it.
+    // The page opens once the part's clip has played, and the step ends with a click on it.
     Assert.True(page.activeSelf);
     Assert.Same(scene.Parts[0], scene.Starter.CurrentAction);
     pages.ImageClick();

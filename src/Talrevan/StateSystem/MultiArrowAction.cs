@@ -22,9 +22,6 @@ namespace Talrevan.StateSystem
 
         protected override void AltAnimationEnd()
         {
-        
-            // Unsubscribing first keeps this to one step per animation.
-            MechanimStatesHandle.CurrentHandle.OnAnimationFinish -= AltAnimationEnd;
             NextArrow();
             StartCoroutine(WaitAndFinish());
         }

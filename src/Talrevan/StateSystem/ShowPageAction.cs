@@ -1,5 +1,6 @@
 using System.Collections;
 using Talrevan.StateSystem.Images;
+using UnityEngine;
 
 namespace Talrevan.StateSystem
 {
@@ -9,19 +10,13 @@ namespace Talrevan.StateSystem
         public override void DoAction()
         {
             base.DoAction();
-            // Attaches to whichever state handle is current now. OnAnimationEnd detaches itself so
-            // the page opens once per animation.
-            MechanimStatesHandle.CurrentHandle.OnAnimationFinish += OnAnimationEnd;
-        }
-
-        private void OnAnimationEnd()
-        {
-            MechanimStatesHandle.CurrentHandle.OnAnimationFinish -= OnAnimationEnd;
             StartCoroutine(ActionEndRoutine());
         }
 
         private IEnumerator ActionEndRoutine()
         {
+            // The page opens once the part's clip has played, as AnimAction waits for it.
+            yield return new WaitForSeconds(ActionStarter.Instance.GetCurrentAnimTime());
             // Subscribes before activating the page so its click is caught. OnActionEnd fires only
             // on that click, not when the animation ends.
             ImagesContainer.Instance.OnImageClick += ImageClickHandle;
@@ -32,7 +27,7 @@ namespace Talrevan.StateSystem
         public override void AltAction()
         {
             base.AltAction();
-            MechanimStatesHandle.CurrentHandle.OnAnimationFinish += OnAnimationEnd;
+            StartCoroutine(ActionEndRoutine());
         }
 
         private void ImageClickHandle()
