@@ -113,6 +113,16 @@ class InfoModeScene
 
   public int RoundsShown { get { return Rounds.GetComponentsInChildren<Transform>(true).Count(t => t.parent == Rounds.transform && t.gameObject.activeSelf); } }
 
+  /// <summary>Holds the trigger until the last round is spent.</summary>
+  public void HoldUntilEmpty()
+  {
+    Buttons.ShootHold();
+    for(int i = 0; i < 60 && Ui.BulletsText.text != "0/3"; i++)
+    {
+      Host.Frame();
+    }
+  }
+
   /// <summary>Press and release, then the frames until the weapon is idle again.</summary>
   public void Fire()
   {
@@ -146,11 +156,7 @@ public class InfoModeTests : TestBase
     scene.Buttons.SetMultyShot();
     Assert.True(scene.Ui.SingleShotButton.activeSelf && !scene.Ui.MultyShotButton.activeSelf);
     Host.Frame(10);
-    scene.Buttons.ShootHold();
-    for(int i = 0; i < 60 && scene.Ui.BulletsText.text != "0/3"; i++)
-    {
-      Host.Frame();
-    }
+    scene.HoldUntilEmpty();
     // No shot clip follows the last round.
     Assert.False(scene.Model.IsPlaying("Automatic_Shooting"));
     Host.Frame(30);
@@ -185,11 +191,7 @@ public class InfoModeTests : TestBase
     InfoModeStateMachine.OnXRayToggled = null;
 
     // A reload clicked as a burst spends the last round is not cut by the end of the burst.
-    scene.Buttons.ShootHold();
-    for(int i = 0; i < 60 && scene.Ui.BulletsText.text != "0/3"; i++)
-    {
-      Host.Frame();
-    }
+    scene.HoldUntilEmpty();
     Host.Frame();
     scene.Buttons.Reload();
     scene.Buttons.ShootRelease();

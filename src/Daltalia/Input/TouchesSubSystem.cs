@@ -80,9 +80,7 @@ namespace Daltalia.Input
 			/// </summary>
 			public void Subscribe(EventTarget target, int fingerId)
 			{
-				var priority = priorityManager.GetHandlerPriority<Event>(target);
-				subscribedTouches.RemoveItem(target);
-				subscribedTouches.Add(target, priority);
+				Subscribe(target);
 
 				fingerIds[target] = fingerId;
 			}

@@ -438,14 +438,16 @@ namespace Daltalia.UI
         {
             base.OnTransformParentChanged();
           
-            // The parent node is refreshed, and the host tree view told of the enabled node, only
-            // while active, but the host tree view is always looked up again.
+            // While active the node attaches as when enabled: its parent node is refreshed and the
+            // host tree view told of it. Otherwise only the host tree view is looked up again.
             if (enabled && gameObject.activeInHierarchy)
             {
                 UpdateAttachPoint();
             }
-
-            UpdateHostTreeView();
+            else
+            {
+                UpdateHostTreeView();
+            }
         }
 
         /// <summary>
