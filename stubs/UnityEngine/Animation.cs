@@ -2,8 +2,8 @@
 // Animation plays its default clip on its first frame (playAutomatically), before the scripts'
 // Start; its states keep their time, which advances with the frames at their speed (after
 // Update, before LateUpdate), stop at the clip's end by the wrap mode and call the clip's events
-// on the object's scripts; a copy keeps its clips. An Animator plays the states a host gave it, calling their
-// StateMachineBehaviours on entry and exit. Materials are names; particles keep their settings.
+// on the object's scripts; a copy keeps its clips. The Animator and its state behaviours are
+// only the types that scripts name. Materials are names; particles keep their settings.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -143,7 +143,6 @@ namespace UnityEngine
 
   public struct AnimatorStateInfo
   {
-    internal string name;
   }
 
   public abstract class StateMachineBehaviour : ScriptableObject
@@ -152,51 +151,8 @@ namespace UnityEngine
     public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
   }
 
-  /// <summary>Plays one state at a time, once: its behaviours hear it enter and, at its end or when another starts, exit.</summary>
   public class Animator : Behaviour
   {
-    internal readonly Dictionary<string, KeyValuePair<float, StateMachineBehaviour[]>> states = new Dictionary<string, KeyValuePair<float, StateMachineBehaviour[]>>();
-    string current;
-    float time;
-
-    AnimatorStateInfo Info() { return new AnimatorStateInfo { name = current }; }
-
-    public void Play(string stateName)
-    {
-      Exit();
-      current = stateName;
-      time = 0f;
-      foreach(StateMachineBehaviour behaviour in states[current].Value)
-      {
-        behaviour.OnStateEnter(this, Info(), 0);
-      }
-    }
-
-    void Exit()
-    {
-      if(current == null)
-      {
-        return;
-      }
-      AnimatorStateInfo info = Info();
-      current = null;
-      foreach(StateMachineBehaviour behaviour in states[info.name].Value)
-      {
-        behaviour.OnStateExit(this, info, 0);
-      }
-    }
-
-    internal void Advance(float deltaTime)
-    {
-      if(current != null)
-      {
-        time += deltaTime;
-        if(time >= states[current].Key)
-        {
-          Exit();
-        }
-      }
-    }
   }
 
   public class Material : Object

@@ -223,10 +223,9 @@ namespace UnityEngine
       {
         coroutine.Resume(false);
       }
-      foreach(Behaviour animated in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabled && (b is Animation || b is Animator)).ToArray())
+      foreach(Animation animation in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).Where(a => a.enabled).ToArray())
       {
-        (animated as Animation)?.Advance(Time.deltaTime);
-        (animated as Animator)?.Advance(Time.deltaTime);
+        animation.Advance(Time.deltaTime);
       }
       ForEachRunning("LateUpdate");
       Gui.Clear();
@@ -279,12 +278,6 @@ namespace UnityEngine
       return new AnimationClip { name = name, length = length, wrapMode = wrapMode };
     }
     public static Material NewMaterial(string name) { return new Material(name); }
-    /// <summary>A state of an Animator's controller, with the behaviours on it.</summary>
-    public static void AddAnimatorState(Animator animator, string name, float length, params StateMachineBehaviour[] behaviours)
-    {
-      animator.states[name] = new KeyValuePair<float, StateMachineBehaviour[]>(length, behaviours);
-    }
-
     internal static void ScheduleScene(Action load) { pendingScenes.Add(load); }
 
     /// <summary>A single load destroys the scene's objects but those kept on load; then the host builds the new one.</summary>
