@@ -60,6 +60,11 @@ public class ActionsTests : TestBase
     Assert.Equal(3, sliding.Calls.Count);
     Assert.Equal(new[] { "open", "lock 7", "open", "lock 8" }, first.Calls);
     Assert.Equal(new[] { "lock 8" }, late.Calls);
+    // An inherited action is found by name on the subtype.
+    var lateSliding = new SlidingDoor();
+    actions.Subscribe(lateSliding, "Open");
+    actions.FindAction(typeof(SlidingDoor), "Open").Invoke();
+    Assert.Equal(new[] { "open" }, lateSliding.Calls);
 
     // Arguments that do not fit are reported, not thrown.
     actions.FindAction(typeof(Door), "Lock").Invoke("seven", 1);

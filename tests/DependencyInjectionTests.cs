@@ -112,7 +112,9 @@ public class DependencyInjectionTests : TestBase
     [Inject] Func<Made> make;
     [Inject] Func<string, IService> byName;
     [Inject] Func<MadeParams, Made> withParams;
+    [Inject] Func<string, IEnumerable<ContextOverride>, MadeParams, Made> full;
     public Made Make() { return make(); }
+    public Made Full(string name) { return full(null, new ContextOverride[0], new MadeParams { name = name }); }
     public IService ByName(string name) { return byName(name); }
     public Made With(string name) { return withParams(new MadeParams { name = name }); }
   }
@@ -122,10 +124,15 @@ public class DependencyInjectionTests : TestBase
   {
     ContainerImpl container = Container();
     container.RegisterType<Made>();
+    // A factory registration of the same type leaves the constructor registration as it was.
+    container.RegisterType<Made>("made", new LifetimeNotControlled(), new Func<string, Made>(label => new Made("made " + label)));
     container.RegisterType<Maker>();
     var maker = container.Resolve<Maker>();
 
     Assert.Equal("label", maker.Make().Name);
+    Assert.Equal("made label", container.Resolve<Made>("made").Name);
+    Assert.Equal("full", maker.Full("full").Name);
+    Assert.False(container.IsRegistered(typeof(Action), null));
     Assert.NotSame(maker.Make(), maker.Make());
     Assert.IsType<OtherService>(maker.ByName("other"));
     Assert.Equal("given", maker.With("given").Name);
@@ -138,6 +145,27 @@ public class DependencyInjectionTests : TestBase
   public class PublicField
   {
     [Inject] public IService service;
+  }
+
+  public class TwoConstructors
+  {
+    public readonly string From;
+    public TwoConstructors() { From = "plain"; }
+    [InjectConstructor] public TwoConstructors(string label) { From = label; }
+  }
+
+  [Fact]
+  public void TheMarkedConstructorAndDowncastOverridesAnswerTheirTypes()
+  {
+    ContainerImpl container = Container();
+    container.RegisterType<TwoConstructors>();
+    Assert.Equal("label", container.Resolve<TwoConstructors>().From);
+
+    var service = new Service();
+    var downcast = new DowncastingOverride(typeof(IService), service);
+    Assert.Same(service, downcast.Resolve(null, typeof(Service), null));
+    Assert.Same(service, downcast.Resolve(null, typeof(object), null));
+    Assert.Null(downcast.Resolve(null, typeof(OtherService), null));
   }
 
   [Fact]

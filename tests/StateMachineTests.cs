@@ -99,6 +99,25 @@ public class StateMachineTests : TestBase
     Assert.Contains("release Running", trace);
     Assert.Contains("release RunB", trace);
     Assert.Contains("release Monitor", trace);
+
+    // A terminated machine starts again with its initial states alone.
+    machine.Initialize();
+    Assert.Equal(new[] { "Idle", "Monitor" }, machine.ActiveStates.Select(state => state.GetType().Name));
+  }
+
+  [Parallel(2)]
+  public class Far : Top { }
+
+  [InitState(typeof(Idle))]
+  [InitState(typeof(Far))]
+  public class GapMachine : StateMachine { }
+
+  [Fact]
+  public void InitialStatesWithAGapBetweenTheirPositionsStart()
+  {
+    var machine = new GapMachine();
+    machine.Initialize();
+    Assert.Equal(new[] { "Idle", "Far" }, machine.ActiveStates.Select(state => state.GetType().Name));
   }
 
   [Fact]

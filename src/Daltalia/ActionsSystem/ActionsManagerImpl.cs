@@ -135,9 +135,8 @@ namespace Daltalia.ActionsSystem
 			{
 				var name = info.GetName();
 				DaltaliaAction a;
-				// An inherited action is wrapped as an override bound to this type and is not
-				// added to AllActions, so FindAction on the subtype finds only its own declared
-				// actions.
+				// An inherited action is wrapped as an override bound to this type, so FindAction
+				// on the subtype finds it as well as its own declared actions.
 				if (info.MethodInfo.DeclaringType != type)
 				{
 					var ba = this.FindAction(info.MethodInfo.DeclaringType, name);
@@ -161,8 +160,8 @@ namespace Daltalia.ActionsSystem
 				{
 					var fullName = GetFullActionName(info.MethodInfo.DeclaringType.Name, name);
 					a = new DaltaliaActionImpl(info.MethodInfo, name, fullName, type);
-					typeActionsInfo.AllActions.Add(a);
 				}
+				typeActionsInfo.AllActions.Add(a);
 
 				// Only infos listed as actual become subscribable by Subscribe(instance).
 				if (typeInfo.ActualActionsInfo.Contains(info))

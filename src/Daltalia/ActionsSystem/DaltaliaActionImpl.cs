@@ -26,13 +26,14 @@ namespace Daltalia.ActionsSystem
             // or unsubscribe, during the loop.
             foreach (WeakReference subscriber in subscribers.ToArray())
             {
-                if (!subscriber.IsAlive)
+                object target = subscriber.Target;
+                if (target == null)
                 {
                     subscribers.Remove(subscriber);
                     continue;
                 }
 
-                InvokeInternal(subscriber.Target, args);
+                InvokeInternal(target, args);
             }
         }
 

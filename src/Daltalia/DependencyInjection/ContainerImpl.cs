@@ -70,11 +70,12 @@ namespace Daltalia.DependencyInjection
                 }
                 ContainerRegistrationImpl registration = new ContainerRegistrationImpl(from, to, name, lifetimeManager);
 
-                // Injection data is cached per mapped type, so every registration of the same
-                // implementation shares one Injection object and re-initialises it here.
-                registration.Injection = GetInjection(registration.MappedType);
+                // Injection data is cached per mapped type and shared by the registrations that
+                // build through the constructor; a factory registration keeps its own.
+                registration.Injection = factory != null ? new Injection(registration.MappedType) : GetInjection(registration.MappedType);
                 if (factory != null)
                 {
+                    registration.Injection.Init(this);
                     registration.Injection.InitFactory(this, factory);
                 }
                 else

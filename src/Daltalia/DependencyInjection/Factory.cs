@@ -13,12 +13,13 @@ namespace Daltalia.DependencyInjection
     {
         public static bool CheckDelegate(Type type)
         {
-            // GetGenericTypeDefinition throws for a non-generic type rather than returning null.
-            var definition = type.GetGenericTypeDefinition();
+            // A non-generic type has no generic definition and is not a factory delegate.
+            var definition = type.IsGenericType ? type.GetGenericTypeDefinition() : null;
             return definition != null && (
                         definition == typeof(Func<>) ||
                         definition == typeof(Func<,>) ||
-                        definition == typeof(Func<,,>));
+                        definition == typeof(Func<,,>) ||
+                        definition == typeof(Func<,,,>));
         }
 
         public static Delegate CreateDelegate(Container container, Type type, string name)
@@ -62,7 +63,7 @@ namespace Daltalia.DependencyInjection
                 case 4:
                     if (typeParams[0] == typeof(string) && 
                         typeParams[1] == typeof(IEnumerable<ContextOverride>) &&
-                        typeof(FactoryParams).IsAssignableFrom(typeParams[1]))
+                        typeof(FactoryParams).IsAssignableFrom(typeParams[2]))
                         methodName = "ResolveWithNameAndOverridesAndFactoryParams";
                     break;
             }

@@ -33,10 +33,7 @@ namespace Daltalia.DependencyInjection
     [AttributeUsage(AttributeTargets.Constructor)]
     public class InjectConstructor : Attribute
     {
-        /// <summary>
-        /// The constructor is private, so this attribute cannot be applied from outside this class.
-        /// </summary>
-        private InjectConstructor()
+        public InjectConstructor()
         {
         }
     }

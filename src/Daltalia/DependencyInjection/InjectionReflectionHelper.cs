@@ -202,12 +202,13 @@ namespace Daltalia.DependencyInjection
     }
 
     /// <summary>
-    /// A single constructor is used as it is. With several, the scan stops at the first one lacking
-    /// InjectConstructor and takes it; two attributed constructors met before that throw.
+    /// A single constructor is used as it is. With several, the one marked InjectConstructor is
+    /// taken, else the first one lacking it; two attributed constructors throw.
     /// </summary>
     public static ConstructorInjectInfo SearchConstructor(Type injectType, Container container)
     {
       ConstructorInfo constructorInfo = null;
+      ConstructorInfo firstPlainCtor = null;
       // Non-public constructors are included in the search.
       var ctors = injectType.GetConstructors(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
       if(ctors.Length > 1)
@@ -217,8 +218,9 @@ namespace Daltalia.DependencyInjection
           object[] attrs = ctorInfo.GetCustomAttributes(typeof(InjectConstructor), true);
           if(attrs.Length == 0)
           {
-            constructorInfo = ctorInfo;
-            break;
+            if(firstPlainCtor == null)
+              firstPlainCtor = ctorInfo;
+            continue;
           }
           if(constructorInfo != null)
           {
@@ -226,6 +228,8 @@ namespace Daltalia.DependencyInjection
           }
           constructorInfo = ctorInfo;
         }
+        if(constructorInfo == null)
+          constructorInfo = firstPlainCtor;
       }
       else if(ctors.Length == 1)
       {

@@ -89,8 +89,8 @@ namespace Daltalia.DependencyInjection
     }
 
     /// <summary>
-    /// Answers a request for objectType or any type derived from it, provided the tag matches
-    /// exactly.
+    /// Answers a request for any type the object is, objectType's bases and the derived type it is
+    /// cast down to, provided the tag matches exactly.
     /// </summary>
     public object Resolve(BuildContext context, Type type, string name)
 		{
@@ -98,7 +98,7 @@ namespace Daltalia.DependencyInjection
 			{
 				return null;
 			}
-			if(!objectType.IsAssignableFrom(type))
+			if(!type.IsInstanceOfType(obj))
 			{
 				return null;
 			}

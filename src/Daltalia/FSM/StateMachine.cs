@@ -90,6 +90,8 @@ namespace Daltalia.FSM
 			HistoryItem item = new HistoryItem();
             foreach (var initState in initStates)
             {
+                if (initState == null)
+                    continue;
                 CreateState(root, item, initState, null);
             }
         }
@@ -115,6 +117,7 @@ namespace Daltalia.FSM
             }
             history.Clear();
             root.Release();
+            root.Substates.Clear();
             eventQueue.Clear();
             deferedEventQueue.Clear();
         }

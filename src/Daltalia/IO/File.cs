@@ -86,13 +86,14 @@ namespace Daltalia.IO
 
 		public static byte[] ReadAllBytes(string path)
 		{
-			var fileStream = FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-			var bytes = new byte[fileStream.Length];
-			// A single Read call that ignores the returned count. It is assumed to fill the
-			// buffer, and files over 2 GB overflow the int cast.
-			fileStream.Read(bytes, 0, (int)fileStream.Length);
-			fileStream.Close();
-			return bytes;
+			using (var fileStream = FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+			{
+				var bytes = new byte[fileStream.Length];
+				// A single Read call that ignores the returned count. It is assumed to fill the
+				// buffer, and files over 2 GB overflow the int cast.
+				fileStream.Read(bytes, 0, (int)fileStream.Length);
+				return bytes;
+			}
 		}
 
 		public static void WriteAllBytes(string path, byte[] bytes)

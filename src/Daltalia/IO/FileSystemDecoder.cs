@@ -37,9 +37,8 @@ namespace Daltalia.IO
 					case FileSystemEntryType.File:
 						// CreateNew throws if the file already exists, so extraction never
 						// overwrites.
-						var fileStream = File.FileStream(ResolveEntryPath(path, name), System.IO.FileMode.CreateNew, System.IO.FileAccess.Write);
-						ReadFile(fileStream);
-						fileStream.Close();
+						using (var fileStream = File.FileStream(ResolveEntryPath(path, name), System.IO.FileMode.CreateNew, System.IO.FileAccess.Write))
+							ReadFile(fileStream);
 						break;
 					case FileSystemEntryType.End:
 						return;

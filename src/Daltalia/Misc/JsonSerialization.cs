@@ -37,10 +37,9 @@ namespace Daltalia.Misc
         {
             try
             {
-                // For a bare file name this yields an empty folder, and an empty path makes
-                // CreateDirectory throw, which the catch below logs.
+                // A bare file name has no folder to create.
                 var folder = System.IO.Path.GetDirectoryName(fileName);
-                if (!IO.Directory.Exists(folder))
+                if (!string.IsNullOrEmpty(folder) && !IO.Directory.Exists(folder))
                 {
                     IO.Directory.CreateDirectory(folder);
                 }
