@@ -407,7 +407,7 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 					Debug.LogError(String.Format("Can't get extended dpi information, using default. {0}", e.Message));
 				}
 			}
-			return new Vector2(UnityEngine.Screen.dpi, UnityEngine.Screen.dpi);
+			return screenDPI;
 		}
 	} 
 	

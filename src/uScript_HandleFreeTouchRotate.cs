@@ -84,12 +84,17 @@ public class uScript_HandleFreeTouchRotate : uScript_HandleMultiTouch
             center = (pos0 + pos1) * 0.5f;
         }
 
-        // Angle is total turn since the start; Delta is the turn since the last move. Neither is
-        // wrapped, so crossing ±180° gives a jump of about 360°.
-        OnTouchMove(this, new TouchEventArgs(center, angle - startRotation, angle - lastRotation));
+        // Angle is total turn since the start; Delta is the turn since the last move. Both are
+        // wrapped to ±180°, so crossing the -π..π seam is a small turn.
+        OnTouchMove(this, new TouchEventArgs(center, WrapAngle(angle - startRotation), WrapAngle(angle - lastRotation)));
         lastPos0 = pos0;
         lastPos1 = pos1;
         lastRotation = angle;
+    }
+
+    private static float WrapAngle(float angle)
+    {
+        return Mathf.Repeat(angle + Mathf.PI, 2f * Mathf.PI) - Mathf.PI;
     }
 
     private static float CalcAngle(Vector2 pos0, Vector2 pos1)

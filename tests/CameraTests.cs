@@ -235,6 +235,14 @@ public class CameraTests : TestBase
     Near(before + new Vector3(10f, 0f, 0f), eye.transform.position);
     Action(typeof(TopViewCameraMechanicImpl), "Rotate").Invoke(90f);
     Near(Vector3.right, eye.transform.up);
+    // Turning around a screen point keeps the ground point under it.
+    ray = eye.ScreenPointToRay(new Vector3(740f, 300f, 0f));
+    new Plane(Vector3.up, Vector3.zero).Raycast(ray, out enter);
+    Vector3 pivot = ray.GetPoint(enter);
+    Action(typeof(TopViewCameraMechanicImpl), "RotateAroundScreenPosition").Invoke(90f, new Vector2(740f, 300f));
+    ray = eye.ScreenPointToRay(new Vector3(740f, 300f, 0f));
+    new Plane(Vector3.up, Vector3.zero).Raycast(ray, out enter);
+    Near(pivot, ray.GetPoint(enter), 0.05f);
 
     // Zooming out stops at the largest zoom: 300 less the start offset of 220 - 50.
     Action(typeof(TopViewCameraMechanicImpl), "ZoomInOutCenter").Invoke(-100f);

@@ -60,7 +60,8 @@ public class InputPartsTests : TestBase
     BlockerFirst();
     Player.BuildScene();
     UnityContainer container = RootContext.GetContainer();
-    container.Resolve<TouchBlockMouseFilter>().Active = true;
+    var filter = container.Resolve<TouchBlockMouseFilter>();
+    filter.Active = true;
     var mouse = new InputTests.First();
     container.Resolve<InputSystem>().Subscribe((Mouse.EventTarget)mouse);
 
@@ -73,6 +74,17 @@ public class InputPartsTests : TestBase
     Assert.Empty(mouse.Events);
     Host.Frame();
     Assert.Equal(new[] { "MouseButtonHold Left (10.0, 10.0)" }, mouse.Events);
+
+    // A finger lifted while the filter is off blocks nothing once it is on again.
+    Host.SetTouches(new Touch { fingerId = 3, phase = TouchPhase.Began });
+    Host.Frame();
+    filter.Active = false;
+    Host.SetTouches(new Touch { fingerId = 3, phase = lift });
+    Host.Frame();
+    filter.Active = true;
+    int seen = mouse.Events.Count;
+    Host.Frame(3);
+    Assert.True(mouse.Events.Count > seen);
   }
 
   public class Receiver
@@ -96,7 +108,9 @@ public class InputPartsTests : TestBase
       new VirtualButtonActionBinding { typeName = receiver, actionName = "Aim", buttonName = "Aim", eventType = VirtualKeyEventType.UpDown, priority = 1 },
       new VirtualButtonActionBinding { typeName = receiver, actionName = "Missing", buttonName = "Aim", eventType = VirtualKeyEventType.Up },
     }, "Default");
-    serializer.Save(new List<RawTouchActionBinding> { new RawTouchActionBinding { typeName = receiver, actionName = "Touched" } }, "Touch");
+    // A second binding of the same priority is refused with a warning; an empty group adds nothing.
+    serializer.Save(new List<RawTouchActionBinding> { new RawTouchActionBinding { typeName = receiver, actionName = "Touched", priority = 5 }, new RawTouchActionBinding { typeName = receiver, actionName = "Touched", priority = 5 } }, "Touch");
+    serializer.Save<AxisActionBinding>(null, "Empty");
     Assert.Equal(new[] { "Touch" }, serializer.GetGroupNames<RawTouchActionBinding>());
     Assert.Equal("Horizontal", serializer.Load<AxisActionBinding>("Default")[0].axisName);
 
@@ -114,6 +128,7 @@ public class InputPartsTests : TestBase
     Assert.Equal(new[] { "aim False", "aim True", "fire", "touched Began", "turn 0.5" }, calls.Calls.OrderBy(c => c));
     Assert.Equal("aim False", calls.Calls.Last());
     Assert.Contains(Host.Errors, e => e.Contains("Action [Missing]"));
+    Assert.Contains(Host.Log, l => l.Contains("Can not subscribe bind"));
   }
 
   [StructLayout(LayoutKind.Sequential)]

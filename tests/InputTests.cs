@@ -75,7 +75,8 @@ public class InputTests : TestBase
     Assert.Contains("KeyHold Escape", allKeys.Events);
     Assert.Contains("KeyUp Space", allKeys.Events);
 
-    // The higher priority target marks the events handled: the other gets none.
+    // The higher priority target marks the events handled: the other gets none. A button
+    // released this frame gets no hold.
     first.Events.Clear();
     second.Events.Clear();
     second.MarkHandled = true;
@@ -85,7 +86,7 @@ public class InputTests : TestBase
     Host.ReleaseMouseButton(0);
     Host.SetAxis("Mouse ScrollWheel", 0.5f);
     Host.Frame();
-    Assert.Equal(new[] { "MouseMove None (10.0, 20.0)", "MouseButtonDown Left (10.0, 20.0)", "MouseWheel None (10.0, 20.0) 0.5", "MouseButtonHold Left (10.0, 20.0)", "MouseButtonUp Left (10.0, 20.0)" }, second.Events);
+    Assert.Equal(new[] { "MouseMove None (10.0, 20.0)", "MouseButtonDown Left (10.0, 20.0)", "MouseWheel None (10.0, 20.0) 0.5", "MouseButtonUp Left (10.0, 20.0)" }, second.Events);
     Assert.Empty(first.Events);
 
     input.UnsubscribeAll(second);
@@ -130,5 +131,15 @@ public class InputTests : TestBase
     Host.SetTouches(new Touch { fingerId = 1, position = new Vector2(9f, 9f), phase = TouchPhase.Moved });
     Host.Frame();
     Assert.Single(first.Events, e => e.Contains("("));
+
+    // Leaving one of two axes or buttons keeps the mode and the mask of the other.
+    input.Subscribe(second, "Horizontal", Axis.SendMode.WhenChanged);
+    input.Unsubscribe((Axis.EventTarget)second, "Horizontal");
+    input.Subscribe(second, "Jump", VirtualButtons.ButtonState.All);
+    input.Unsubscribe((VirtualButtons.EventTarget)second, "Jump");
+    Host.PressButton("Fire");
+    Host.Frame();
+    Assert.Equal(new[] { "Vertical 1" }, second.Events.Where(e => e.StartsWith("Vertical")));
+    Assert.Equal("Fire Hold", second.Events.Last(e => e.StartsWith("Fire")));
   }
 }

@@ -103,7 +103,10 @@ namespace Daltalia.Cameras
         {
             var delta = Quaternion.Euler(0, value, 0);
 
-            var newPos = camera.transform.position - camera.ScreenToWorldPoint(pos);
+            // The pivot is the ground point under the screen position.
+            var ray = camera.ScreenPointToRay(pos);
+            new Plane(Vector3.up, Vector3.zero).Raycast(ray, out var d);
+            var newPos = camera.transform.position - ray.GetPoint(d);
             // Rotates the offset from the pivot and keeps the difference as the move, so the pivot
             // point stays put.
             newPos = delta * newPos - newPos;

@@ -204,7 +204,8 @@ namespace Daltalia.Cameras {
         [InjectMethod]
         private void InitUnityCamera(
             SmoothInterpolator smoothInterpolator) {
-            this.smoothTransformController.SmoothInterpolator = smoothInterpolator;
+            if (this.smoothTransformController != null)
+                this.smoothTransformController.SmoothInterpolator = smoothInterpolator;
             // Если не указано ни одного фильтра, то тогда ничего и не используем.
             this.enableSmoothFilter = this.smoothTransformController != null && this.settingsValues.Any(item => item as SmoothFilterSettings != null);
         }

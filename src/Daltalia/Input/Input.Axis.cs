@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Daltalia.DependencyInjection;
@@ -141,9 +142,9 @@ namespace Daltalia.Input
 			public void Unsubscribe(EventTarget target, string axisName)
 			{
 				subscribedAxis.Unsubscribe(target, axisName);
-				// Removing the mode for one axis affects the target's other axes, which fall back
-				// to sending every value.
-				handlersSendMode.Remove(target);
+				// The mode stays while the target still listens to another axis.
+				if (!subscribedAxis.Values.Any(handlers => handlers.Contains(target)))
+					handlersSendMode.Remove(target);
 			}
 
 			public void Unsubscribe(EventTarget target)

@@ -197,7 +197,7 @@ namespace Daltalia.Input
                     {
                         for (int i = 0, mouseButton = 1; i < 3; i++, mouseButton <<= 1)
                         {
-                            if ((this.mouseButtons & mouseButton) != 0)
+                            if ((this.mouseButtons & pressedButtons & mouseButton) != 0)
                             {
                                 this.CallMouseHandler(new Event(EventType.MouseButtonHold, this.mousePos, (Button)mouseButton, (Button)pressedButtons));
                             }

@@ -44,6 +44,8 @@ namespace Daltalia.Input
 				{
 					inputSystem.Unsubscribe((Mouse.EventTarget)this);
 					inputSystem.Unsubscribe((Touches.EventTarget)this);
+					// Lifts are not heard while off, so the fingers held now are forgotten.
+					touches.Clear();
 				}
 			}
 		}

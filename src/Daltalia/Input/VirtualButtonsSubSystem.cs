@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Daltalia.DependencyInjection;
@@ -80,8 +81,9 @@ namespace Daltalia.Input
 			{
 				subscribedVirtualKeys.Unsubscribe(target, virtualButtonName);
 
-				// Drops the mask for every button of this target, not only the one named.
-				subscribedHandlersMask.Remove(target);
+				// The mask stays while the target still listens to another button.
+				if (!subscribedVirtualKeys.Values.Any(handlers => handlers.Contains(target)))
+					subscribedHandlersMask.Remove(target);
 			}
 
 			public void Unsubscribe(EventTarget target)

@@ -44,8 +44,9 @@ namespace Daltalia.Input.Actions
 			foreach (var groupName in groupNames)
 			{
 				var groupBindings = Load<T>(groupName);
-				// Load(groupName) can return null when data is null; AddRange would then throw.
-				bindings.AddRange(groupBindings);
+				// Load(groupName) returns null for an empty or unreadable group, which adds nothing.
+				if (groupBindings != null)
+					bindings.AddRange(groupBindings);
 			}
 
 			return bindings;

@@ -84,7 +84,7 @@ namespace Daltalia.Input.Actions
 			var handlerIndex = singleTouchBinds.IndexOfKey(bindActionContainer.bind.priority);
 			if (handlerIndex != -1)
 			{
-				UnityEngine.Debug.LogWarning(string.Format("Can not subscribe bind [{0}], already subscribed hadnler [{1}] with priority [{2}]", bindActionContainer.bind, singleTouchBinds[handlerIndex], bindActionContainer.bind.priority));
+				UnityEngine.Debug.LogWarning(string.Format("Can not subscribe bind [{0}], already subscribed hadnler [{1}] with priority [{2}]", bindActionContainer.bind, singleTouchBinds.Values[handlerIndex], bindActionContainer.bind.priority));
 			}
 			else if (!singleTouchBinds.ContainsValue(bindActionContainer))
 			{
