@@ -117,6 +117,26 @@ public class InfoMarkersTests : TestBase
   }
 
   [Fact]
+  public void WithoutAnActiveOrMainCameraTheLabelsFollowTheMovementCamera()
+  {
+    var trainer = new TrainerScene(Talrevan.StateSystem.GamePlayType.Assemble);
+    var templates = new GameObject("Templates");
+    templates.SetActive(false);
+    var scene = new GameObject("Markers");
+    Ui.Add<InfoMarkersSceneManager>(new GameObject("Manager"), m =>
+    {
+      m.templatesFolder = templates;
+      m.defaultMarkerTemplate = Template("Default", templates.transform);
+      m.sceneObjects = scene;
+      m.infoMarkersTextCanvas = Host.NewCanvas("Labels");
+    });
+    Marker("Bolt", "#wpn").transform.position = trainer.MovementCamera.transform.position + new Vector3(0f, 0f, 10f);
+    Ui.Add<InfoMarkersSetFilterMonoBehavior>(new GameObject("filter"), f => f.typeFilter = new[] { "#wpn" });
+    Host.Frame(2);
+    Assert.Equal(new Vector3(640f, 360f, 0f), scene.GetComponentInChildren<InfoMarkerSceneImpl>(true).label.position);
+  }
+
+  [Fact]
   public void SortingFollowsTheTypeOrderThenTheCaption()
   {
     var settings = ScriptableObject.CreateInstance<InfoMarkersSortSettings>();
@@ -186,6 +206,35 @@ public class ScreenshotTests : TestBase
     screenshot.OnComplited += (s, ok) => completed = ok;
     screenshot.TakeScreenshot();
     Assert.False(completed);
+  }
+
+  [Fact]
+  public void ACancelledCaptureEndsAndAnExternalTextureNeedsNoMainCamera()
+  {
+    Player.BuildScene();
+    ActiveCamera().FindComponent<Camera>().gameObject.tag = "Untagged";
+    var screenshot = RootContext.GetContainer().Resolve<Screenshot>();
+    screenshot.UserSettings.savePlace = PathMacroNames.CurrentProjectFolder;
+    var completed = new List<bool>();
+    screenshot.OnComplited += (s, ok) => completed.Add(ok);
+
+    // A request made while the cancelled capture still runs is dropped.
+    bool cancel = true;
+    screenshot.Processor.OnBeforeTakeScreenshot += (processor, camera) =>
+    {
+      if(!cancel) return;
+      cancel = false;
+      processor.CancelScreenshot();
+      screenshot.TakeScreenshot();
+    };
+    screenshot.TakeScreenshot();
+    Host.Frame(2);
+    Assert.Equal(new[] { false }, completed);
+
+    screenshot.Processor.ExternalTexture = new Texture2D(8, 8);
+    screenshot.TakeScreenshot();
+    Host.Frame();
+    Assert.Equal(new[] { false, true }, completed);
   }
 
   [Fact]

@@ -78,6 +78,9 @@ public class LocalizationTests : TestBase
   {
     WriteLanguage("English", false, null, "#gun", "Gun", "#bolt", "Bolt");
     WriteLanguage("Russian", true, "English", "#gun", "Ружьё");
+    WriteLanguage("French", false, "Elvish", "#gun", "Fusil");
+    Directory.CreateDirectory("($builddata)/Localization/Broken");
+    File.WriteAllText("($builddata)/Localization/Broken/mainDictionary.json", "{ broken");
     Player.BuildScene();
     var localization = RootContext.GetContainer().Resolve<Localization>();
 
@@ -96,12 +99,17 @@ public class LocalizationTests : TestBase
     Assert.False(localization.SetCurrentLanguage("Klingon"));
     Assert.Equal(1, changes);
     Assert.Equal("Gun", localization.Localize("#gun"));
+    // A fallback that is not installed leaves the token as it is.
+    Assert.True(localization.SetCurrentLanguage("French"));
+    Assert.Equal("#bolt", localization.Localize("#bolt"));
 
     localization.AddLanguage("German", "de");
     Assert.Contains("German", localization.GetLanguagesList());
     localization.SetDefaultLanguage("German");
     Assert.True(Json.Deserialize<Language>(File.ReadAllText("($builddata)/Localization/German/mainDictionary.json")).defaultLan);
     Assert.False(Json.Deserialize<Language>(File.ReadAllText("($builddata)/Localization/Russian/mainDictionary.json")).defaultLan);
+    // A file that could not be read stays as it was.
+    Assert.Equal("{ broken", File.ReadAllText("($builddata)/Localization/Broken/mainDictionary.json"));
     localization.RemoveLanguage("German");
     Assert.DoesNotContain("German", localization.GetLanguagesList());
     Assert.False(Directory.Exists("($builddata)/Localization/German"));

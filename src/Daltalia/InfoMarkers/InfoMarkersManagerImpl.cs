@@ -101,7 +101,6 @@ namespace Daltalia.InfoMarkers {
                         activeInfoMarkersGroups[infoMarkerType] = activeInfoMarkersGroup;
                     }
                     activeInfoMarkersGroup.infoMarkers.Add(infoMarker);
-                    activeInfoMarkersGroups.Clear();
                 }
             }
 

@@ -82,7 +82,7 @@ namespace Daltalia.InfoMarkers {
         void LateUpdate() {
             var cameraComponent = ActiveCameraComponent;
 
-            if (!cameraComponent.gameObject.activeInHierarchy)
+            if (cameraComponent == null || !cameraComponent.gameObject.activeInHierarchy)
             {
                 cameraComponent = UIHelper.Instance.MovementCamera;
             }

@@ -25,6 +25,7 @@ namespace Daltalia.Localization
 		/// Shared by both lookups, so each missing token is warned about once per instance.
 		/// </summary>
 		private HashSet<string> skipWarning = new HashSet<string>();
+		private readonly HashSet<string> unreadableLanguages = new HashSet<string>();
 
 		public LocalizationImpl()
 		{
@@ -125,8 +126,12 @@ namespace Daltalia.Localization
 		// Установка языка по умолчанию (1 язык, остальные - отключено)
 		public void SetDefaultLanguage(string lang)
 		{
-			foreach (var languagePair in languages)
+			// Loading writes into the dictionary, so a copy of it is walked.
+			foreach (var languagePair in languages.ToList())
 			{
+				// A file that could not be read is left as it is rather than overwritten.
+				if (unreadableLanguages.Contains(languagePair.Key))
+					continue;
 				Language checkedlanguage = LoadLanguage(languagePair.Key);
 				// Every language file is loaded and rewritten so that at most one has defaultLan.
 				// An unknown name clears the flag on all of them.
@@ -164,9 +169,9 @@ namespace Daltalia.Localization
 			//searching in reserv language if present...
 			if (!string.IsNullOrEmpty(curLanguage.reservLanguage))
 			{
-				// reservLanguage must be a key in languages here, or the indexer throws. The value
-				// is null when the fallback was never loaded.
-				var reservLang = languages[curLanguage.reservLanguage];
+				// The value is null when the fallback is not installed or was never loaded.
+				Language reservLang;
+				languages.TryGetValue(curLanguage.reservLanguage, out reservLang);
 
 				if (reservLang != null && reservLang.dictionary.TryGetValue(techToken, out locToken))
 					return locToken;
@@ -199,7 +204,8 @@ namespace Daltalia.Localization
 			//searching in reserv language if present...
 			if (!string.IsNullOrEmpty(curSubLanguage.reservLanguage))
 			{
-				var reservLang = languages[curSubLanguage.reservLanguage];
+				Language reservLang;
+				languages.TryGetValue(curSubLanguage.reservLanguage, out reservLang);
 
 				if (reservLang != null && reservLang.dictionary.TryGetValue(techToken, out locToken))
 					return locToken;
@@ -223,7 +229,8 @@ namespace Daltalia.Localization
 			//searching in reserv language if present...
 			if (!string.IsNullOrEmpty(curLanguage.reservLanguage))
 			{
-				var reservLang = languages[curLanguage.reservLanguage];
+				Language reservLang;
+				languages.TryGetValue(curLanguage.reservLanguage, out reservLang);
 
 				if (reservLang != null && reservLang.dictionary.ContainsKey(techToken))
 					return true;
@@ -289,6 +296,7 @@ namespace Daltalia.Localization
 				// The empty placeholder is cached, so a broken file is not read again and is
 				// logged only once.
 				languages[lang] = new Language { name = lang };
+				unreadableLanguages.Add(lang);
 			}
 			return languages[lang];
 		}

@@ -199,6 +199,12 @@ namespace Daltalia.Screenshot {
         }
 
         void OnProcessorScreenshotComplited(ScreenshotProcessor screenshotProcessor, bool succeeded) {
+            // A capture that failed or was cancelled after it began still ends its labels and
+            // watermarks.
+            if (screenshotInProgress) {
+                screenshotInProgress = false;
+                watermakrsPlacer.Done();
+            }
             OnComplited(this, succeeded);
         }
     }

@@ -17,6 +17,7 @@ namespace Daltalia.Screenshot {
         Texture2D externalTexture;
         Camera screenshotCamera;
         bool takingScreenshot;
+        bool cancelled;
 
         public event AfterScreenshotTakenDelegate OnAfterScreenshotTaken = (a, b) => { };
         public event BeforeTakeScreenshotDelegate OnBeforeTakeScreenshot = (a, b) => { };
@@ -32,7 +33,8 @@ namespace Daltalia.Screenshot {
         ///     stop make screenshot process
         /// </summary>
         public void CancelScreenshot() {
-            takingScreenshot = false;
+            // The running capture stops at its next step and stays busy until it has ended.
+            cancelled = true;
         }
 
         public void TakeScreenshot(Camera cam) {
@@ -42,6 +44,7 @@ namespace Daltalia.Screenshot {
             }
 
             screenshotCamera = cam;
+            cancelled = false;
 
             updateManager.CoroutineStart(TakeScreenshotCoroutine());
         }
@@ -67,6 +70,10 @@ namespace Daltalia.Screenshot {
                 // Pixels can only be read after the frame has finished rendering.
                 yield return new WaitForEndOfFrame();
 
+                if (cancelled) {
+                    yield break;
+                }
+
                 // A null camera falls back to Camera.main.
                 var cam = screenshotCamera == null ? Camera.main : screenshotCamera;
 
@@ -79,8 +86,8 @@ namespace Daltalia.Screenshot {
                 }
 
                 if (externalTexture != null) {
-                    // Draws the external texture into the main camera's target before reading.
-                    Graphics.Blit(externalTexture, Camera.main.targetTexture);
+                    // Draws the external texture into the chosen camera's target before reading.
+                    Graphics.Blit(externalTexture, cam.targetTexture);
                 }
 
                 // Reads the whole screen from the current render target, whichever camera was
