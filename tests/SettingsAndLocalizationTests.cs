@@ -97,6 +97,8 @@ public class LocalizationTests : TestBase
     Assert.True(localization.SetCurrentLanguage("English"));
     Assert.False(localization.SetCurrentLanguage("English"));
     Assert.False(localization.SetCurrentLanguage("Klingon"));
+    Assert.False(localization.SetCurrentSubLanguage("Klingon"));
+    Assert.Equal("Bolt", localization.SubLocalize("#bolt"));
     Assert.Equal(1, changes);
     Assert.Equal("Gun", localization.Localize("#gun"));
     // A fallback that is not installed leaves the token as it is.
