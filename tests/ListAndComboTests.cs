@@ -100,6 +100,11 @@ public class ListViewTests : TestBase
     Assert.Equal(new[] { "apple" }, Names(list.Selection));
     holder.OnDeactivateList();
     Assert.Equal(new[] { "pear" }, Names(list.Selection));
+
+    // A tracker takes a query over its own selection.
+    var tracker = new SelectionTracker<string> { Selection = new[] { "pear", "fig" } };
+    tracker.Selection = tracker.Selection.Where(name => name != "pear");
+    Assert.Equal(new[] { "fig" }, tracker.Selection);
   }
 }
 

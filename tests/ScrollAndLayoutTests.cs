@@ -10,6 +10,12 @@ public class ScrollRectTests : TestBase
   RectTransform content;
   Scrollbar scrollbar;
 
+  class BoundsCountingScrollRect : ScrollRectExtended
+  {
+    public int BoundsChanges;
+    protected override void ContentBoundsChanged() { BoundsChanges++; }
+  }
+
   /// <summary>A 400 x 400 view at (100, 100) showing the top of a 1000 x 1000 content.</summary>
   ScrollRectExtended View(ScrollRectExtended.MovementType movement, bool inertia)
   {
@@ -23,7 +29,7 @@ public class ScrollRectTests : TestBase
     content.anchorMin = content.anchorMax = content.pivot = new Vector2(0f, 1f);
     content.sizeDelta = new Vector2(1000f, 1000f);
     scrollbar = Ui.Rect("Scrollbar", canvas.transform, 600f, 100f, 20f, 400f).AddComponent<Scrollbar>();
-    return Ui.Add<ScrollRectExtended>(view, s =>
+    return Ui.Add<BoundsCountingScrollRect>(view, s =>
     {
       s.content = content;
       s.movementType = movement;
@@ -67,6 +73,20 @@ public class ScrollRectTests : TestBase
     Assert.Equal(600f, content.anchoredPosition.y, 3);
     scrollbar.value = 1f;
     Assert.Equal(0f, content.anchoredPosition.y, 3);
+
+    // Subclasses hear of a change of the content's size alone.
+    var counting = (BoundsCountingScrollRect)view;
+    int changes = counting.BoundsChanges;
+    Host.Frame(2);
+    Assert.Equal(changes, counting.BoundsChanges);
+    content.sizeDelta = new Vector2(1200f, 1100f);
+    Host.Frame();
+    Assert.Equal(changes + 1, counting.BoundsChanges);
+
+    // A view enabled before its content is given waits for it.
+    Ui.Rect("Empty", view.transform.parent, 0f, 0f, 100f, 100f).AddComponent<ScrollRectExtended>();
+    Host.Frame();
+    Assert.Empty(Host.Errors);
   }
 
   [Fact]
@@ -77,6 +97,8 @@ public class ScrollRectTests : TestBase
     Drag(new Vector2(300f, 300f), new Vector2(0f, -200f), false);
     // Pulled past the top it gives way, damped.
     Assert.InRange(content.anchoredPosition.y, -199f, -1f);
+    // It springs back in unscaled time, in a paused menu too.
+    Time.timeScale = 0f;
     Host.PointerUp(new Vector2(300f, 110f));
     Host.Frame(60);
     Assert.Equal(0f, content.anchoredPosition.y, 1);
@@ -146,7 +168,7 @@ public class LayoutTests : TestBase
     RectTransform[] cells, fit, row, across;
     CustomGridLayoutGroup fixedCells = Grid(panel.transform, CustomGridLayoutGroup.AlignType.GridFixedCellSizeAlign, out cells);
     fixedCells.AutoAdjustSize = true;
-    Grid(panel.transform, CustomGridLayoutGroup.AlignType.GridFitElements, out fit);
+    CustomGridLayoutGroup fitGrid = Grid(panel.transform, CustomGridLayoutGroup.AlignType.GridFitElements, out fit);
     Grid(panel.transform, CustomGridLayoutGroup.AlignType.SingleAxeFitElements, out row);
     Grid(panel.transform, CustomGridLayoutGroup.AlignType.SingleAxeOnlyFitElements, out across);
     Host.Frame();
@@ -166,6 +188,16 @@ public class LayoutTests : TestBase
     fixedCells.startCorner = GridLayoutGroup.Corner.UpperRight;
     Host.Frame();
     Assert.Equal(new Vector2(160f, -25f), cells[0].anchoredPosition);
+
+    // A wrapped line starts below the tallest item of the line before; fixed cells narrower than
+    // one cell stack in one column.
+    fit[1].sizeDelta = new Vector2(80f, 60f);
+    LayoutRebuilder.MarkLayoutForRebuild((RectTransform)fitGrid.transform);
+    fixedCells.AutoAdjustSize = false;
+    ((RectTransform)fixedCells.transform).sizeDelta = new Vector2(50f, 110f);
+    Host.Frame(2);
+    Assert.Equal(new Vector2(30f, -90f), fit[2].anchoredPosition);
+    Assert.Equal(170f, fixedCells.minHeight);
   }
 
   [Fact]
@@ -210,6 +242,12 @@ public class LayoutTests : TestBase
     Host.Frame();
     Assert.Equal(new[] { "first", "second", "added while running" }, ran);
     Assert.Single(Object.FindObjectsOfType<PendingLayoutManager>());
+
+    // A request that throws runs once; the ones behind it run on the next frame.
+    PendingLayoutManager.AddRequest(() => { ran.Add("throws"); throw new System.InvalidOperationException("gone"); });
+    PendingLayoutManager.AddRequest(() => ran.Add("after"));
+    Host.Frame(2);
+    Assert.Equal(new[] { "throws", "after" }, ran.Skip(3));
   }
 
   [Fact]

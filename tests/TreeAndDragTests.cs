@@ -101,6 +101,15 @@ public class TreeViewTests : TestBase
     gun.RemoveNode(barrel);
     Assert.Null(barrel.Parent);
     Assert.Empty(gun.ChildNodes);
+
+    // A node moved to the scene root directly goes back under its node; a left padding is
+    // taken once from the width of the children.
+    bolt.transform.SetParent(null, false);
+    bolt.Parent = stock;
+    Assert.Same(stock.transform, bolt.transform.parent);
+    stock.padding = new RectOffset(10, 0, 0, 0);
+    Host.Frame();
+    Assert.Equal(300f - 24f - 10f, ((RectTransform)bolt.transform).rect.width);
   }
 
   [Fact]
@@ -141,6 +150,13 @@ public class TreeViewTests : TestBase
     Assert.NotNull(canvas.transform.Find("Tree_DragPreview"));
     Host.PointerUp(Row(stock));
     Assert.Equal(new[] { "Bolt>Stock" }, drops);
+
+    // The preview of a node leaves its child nodes out.
+    Host.PointerDown(Row(gun));
+    Host.PointerMove(Row(stock));
+    Host.Frame();
+    Assert.Null(canvas.transform.Find("Tree_DragPreview").GetChild(0).Find("Bolt"));
+    Host.PointerUp(Row(stock));
   }
 }
 
@@ -275,9 +291,19 @@ public class PopupWindowTests : TestBase
     Assert.Same(panel.transform, first.transform.parent);
     Assert.Equal(new[] { true, false }, states);
 
+    // A child popup opened through the manager and enabled in one frame is kept once, and its
+    // parent stays open.
+    manager.OpenPopup(firstPopup, secondPopup);
+    firstPopup.Open();
+    Host.Frame(2);
+    Assert.True(first.activeSelf);
+    Assert.True(second.activeSelf);
+    Assert.Equal(2, manager.OpendPopUps.Count());
+
     Host.Click(new Vector2(1000f, 600f));
     Host.Frame(2);
     Assert.False(second.activeSelf);
+    Assert.False(first.activeSelf);
     Assert.Empty(manager.OpendPopUps);
     Assert.False(manager.transform.GetChild(0).gameObject.activeSelf);
   }

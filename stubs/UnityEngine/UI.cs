@@ -26,9 +26,17 @@ namespace UnityEngine
     public static void ForceUpdateCanvases() { UI.CanvasUpdateRegistry.PerformUpdate(); }
     public delegate void WillRenderCanvases();
 
+    /// <summary>As in Unity, an exception thrown by a handler is logged and the frame goes on.</summary>
     internal static void RaiseWillRenderCanvases()
     {
-      willRenderCanvases?.Invoke();
+      try
+      {
+        willRenderCanvases?.Invoke();
+      }
+      catch(Exception e)
+      {
+        Debug.LogException(e);
+      }
     }
   }
 

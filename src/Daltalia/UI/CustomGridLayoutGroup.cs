@@ -130,9 +130,9 @@ namespace Daltalia.UI
                         {
                             // The 0.001 epsilon keeps an exact fit from rounding down a column,
                             // e.g. width 210, padding 10, cell 100, spacing 10:
-                            // (210-10+10+0.001)/110 gives 1.9, so 1 column; here a zero count
-                            // would divide by zero.
-                            var cellCountX = Mathf.FloorToInt((rectTransform.rect.size.x - padding.horizontal + spacing.x + 0.001f) / (cellSize.x + spacing.x));
+                            // (210-10+10+0.001)/110 gives 1.9, so 1 column; a group narrower than
+                            // one cell still holds one column.
+                            var cellCountX = Mathf.Max(1, Mathf.FloorToInt((rectTransform.rect.size.x - padding.horizontal + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
                             var cellCountY = Mathf.CeilToInt(rectChildren.Count / (float)cellCountX);
                             SetLayoutInputForAxis(padding.vertical + (cellCountY * cellSize.y) + ((cellCountY - 1) * spacing.y), 0, 1, 1);
                             break;
@@ -326,6 +326,8 @@ namespace Daltalia.UI
             int secondAxis = 1 - firstAxis;
             Vector2 defaultPos = Vector2.zero;
             Vector2 currentPos = defaultPos;
+            // The largest size with spacing along the second axis of the items on this line.
+            float lineSize = 0f;
 
             foreach (var child in ChildsToAlign())
             {
@@ -338,9 +340,11 @@ namespace Daltalia.UI
                     if (currentPos[firstAxis] + (AllowPartialItemVisibility ? 0 : childSize[firstAxis]) > clientLocalSize[firstAxis])
                     {
                         currentPos[firstAxis] = defaultPos[firstAxis];
-                        currentPos[secondAxis] += childSizeWithSpacing[secondAxis];
+                        currentPos[secondAxis] += lineSize;
+                        lineSize = 0f;
                     }
                 }
+                lineSize = Mathf.Max(lineSize, childSizeWithSpacing[secondAxis]);
 
                 if (itemFunc != null)
                 {

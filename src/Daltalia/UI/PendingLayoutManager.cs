@@ -44,10 +44,11 @@ namespace Daltalia.UI
             var started = 0;
             while (started++ < UpdatesLimit && updateDelegates.Count > 0)
             {
-                // Invokes before removing, so a callback that throws stays at the head and is
-                // retried next frame.
-                updateDelegates[0]();
+                // Removed before it runs, so a callback that throws is not retried and does not
+                // hold up the requests behind it.
+                var update = updateDelegates[0];
                 updateDelegates.RemoveAt(0);
+                update();
             }
         }
 

@@ -122,6 +122,10 @@ namespace Daltalia.UI
             if (containedParent == parent)
                 return true;
 
+            // A root-level popup ends the chain.
+            if (containedParent == null)
+                return false;
+
             return IsHasParent(containedParent, parent);
         }
 
@@ -132,6 +136,15 @@ namespace Daltalia.UI
         IEnumerator OpenPopupCorutine(PopupWindow popupWindow, PopupWindow parent)
         {
             yield return null;
+
+            // Opened twice before the wait ended: the first registration stays, and a parent
+            // given by the later call is kept.
+            if (openedPopupWindows.ContainsKey(popupWindow))
+            {
+                if (parent != null)
+                    popupWindowParents[popupWindow] = parent;
+                yield break;
+            }
 
             // close other windows
             foreach (PopupWindow poupWindow in openedPopupWindows.Keys.ToArray())

@@ -304,7 +304,7 @@ namespace Daltalia.UI
                         float speed = m_Velocity[axis];
                         // SmoothDamp pulls the content back to the edge over roughly m_Elasticity
                         // seconds, carrying its speed between frames.
-                        position[axis] = Mathf.SmoothDamp(m_Content.anchoredPosition[axis], m_Content.anchoredPosition[axis] + offset[axis], ref speed, m_Elasticity);
+                        position[axis] = Mathf.SmoothDamp(m_Content.anchoredPosition[axis], m_Content.anchoredPosition[axis] + offset[axis], ref speed, m_Elasticity, Mathf.Infinity, deltaTime);
                         m_Velocity[axis] = speed;
                     }
                     // Else move content according to velocity with deceleration applied.
@@ -398,8 +398,8 @@ namespace Daltalia.UI
             // Content corners are transformed into the view's local space, so content and view
             // bounds share one coordinate space.
             m_ContentBounds = GetBounds();
-            if (Mathf.Approximately(oldBounds.size.x, m_ContentBounds.size.x) || 
-                Mathf.Approximately(oldBounds.size.y, m_ContentBounds.size.y))
+            if (!Mathf.Approximately(oldBounds.size.x, m_ContentBounds.size.x) || 
+                !Mathf.Approximately(oldBounds.size.y, m_ContentBounds.size.y))
             {
                 ContentBoundsChanged();
             }
@@ -496,7 +496,8 @@ namespace Daltalia.UI
         {
             base.OnEnable();
             // This is the position each axis snaps back to when its scrollability changes.
-            m_ContentStartPosition = m_Content.anchoredPosition;
+            if (m_Content != null)
+                m_ContentStartPosition = m_Content.anchoredPosition;
             m_ViewRect = transform as RectTransform;
 
             if (m_HorizontalScrollbar)

@@ -21,8 +21,10 @@ namespace Daltalia.UI
 
             set
             {
+                // The new items are copied first, since value may be this very list.
+                var newSelection = new List<TItem>(value);
                 this.selection.Clear();
-                this.selection.AddRange(value);
+                this.selection.AddRange(newSelection);
             }
         }
     }

@@ -284,7 +284,7 @@ namespace Daltalia.UI
                 var isTreeNode = childNodesTransform.ContainsValue(child);
                 var pos = (isTreeNode ? childsIdent : 0) + padding.left;
 
-                float size = rectTransform.rect.size.x - pos - padding.horizontal;
+                float size = rectTransform.rect.size.x - pos - padding.right;
 
                 SetChildAlongAxisCustom(child, 0, pos, size);
             }
@@ -399,6 +399,11 @@ namespace Daltalia.UI
                 var parentTreeNodeBaseImpl = parentNode as TreeNodeBaseImpl;
                 if (parentTreeNodeBaseImpl != null)
                     parentTreeNodeBaseImpl.SetDirty();
+            }
+            else
+            {
+                // Moved to the scene root: no parent node any more.
+                parent = null;
             }
 
         }

@@ -455,7 +455,7 @@ namespace Daltalia.UI
 				clone.AddComponent<IgnoreRaycast>();
 				foreach (Transform childTransform in clone.transform)
 				{
-					if (childTransform is TreeNode)
+					if (childTransform.gameObject.GetInterface<TreeNode>() != null)
 					{
 						UnityEngine.Object.Destroy(childTransform.gameObject);
 					}
