@@ -26,6 +26,12 @@ namespace Daltalia.UI{
 				UpdateHigthligthPosition(colorPalette.SelectedColor);
 			}
 		}
+
+		void OnDisable()
+		{
+			if(colorPalette != null)
+				colorPalette.ColorChanged.RemoveListener(UpdateHigthligthPosition);
+		}
 		
 		private void UpdateHigthligthPosition(Color selColor)
 		{

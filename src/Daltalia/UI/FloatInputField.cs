@@ -127,9 +127,9 @@ namespace Daltalia.UI
                 return false;
             }
             
-            // Parses the rendered text component, and it must be in invariant format, e.g. "1.50"
+            // Parses the field's text, and it must be in invariant format, e.g. "1.50"
             // parses but "1,50" fails.
-            return float.TryParse(InputField.textComponent.text, NumberStyles.Float, CultureInfo.InvariantCulture, out val);
+            return float.TryParse(InputField.text, NumberStyles.Float, CultureInfo.InvariantCulture, out val);
         }
     }
 }

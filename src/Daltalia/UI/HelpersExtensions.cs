@@ -137,13 +137,13 @@ namespace Daltalia.UI
         {
             if (string.IsNullOrEmpty(localTransformPath))
             {
-                return go.GetComponent<T>(true);
+                return go.GetComponent<T>(allowInactive);
             }
 
-            // Walks the path itself, so inactive objects along the way are found.
-            var targetObjectTransform = Find(go.transform, localTransformPath, true);
+            // With allowInactive the path is walked here, so inactive objects along the way are found.
+            var targetObjectTransform = Find(go.transform, localTransformPath, allowInactive);
 
-            var component = targetObjectTransform != null ? targetObjectTransform.gameObject.GetComponent<T>(true) : null;
+            var component = targetObjectTransform != null ? targetObjectTransform.gameObject.GetComponent<T>(allowInactive) : null;
 
             if (allowErrorMessages)
             {

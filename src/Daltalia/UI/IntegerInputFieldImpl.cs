@@ -135,7 +135,7 @@ namespace Daltalia.UI
             
             // Uses the current culture and default integer style, unlike the float field which
             // forces invariant culture.
-            return int.TryParse(InputField.textComponent.text, out val);
+            return int.TryParse(InputField.text, out val);
         }
 
         protected override void OnEnable ()

@@ -45,7 +45,8 @@ namespace Daltalia.UI
 		
 		public void OnEndDrag(PointerEventData eventData)
 		{
-
+			// The next drag moves only if its own press point projects onto the parent's rect.
+			canProcessMove = false;
 		}
 	}
 }

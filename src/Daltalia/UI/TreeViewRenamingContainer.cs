@@ -64,7 +64,9 @@ namespace Daltalia.UI
             GameObject fakeSelected = null;
             if (nodes.Length == 1 && nodes[0] is Component)
                 fakeSelected = ((Component)nodes[0]).gameObject;
-            EventSystem.current.SetSelectedGameObject(fakeSelected, null);
+            // Before the scene's event system wakes, or in a scene without one, there is no focus.
+            if (EventSystem.current != null)
+                EventSystem.current.SetSelectedGameObject(fakeSelected, null);
         }
     }
 }
