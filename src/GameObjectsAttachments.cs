@@ -20,8 +20,11 @@ public class uScriptAct_AddAttachmentToGameObject : uScriptLogic
             GameObject go)
     {
         // GetComponent returns the existing component when there is one, so a target never gains a
-        // second GameObjectsAttachements; AddComponent runs only when none is present.
-        var c = target.GetComponent<GameObjectsAttachements>() ?? target.AddComponent<GameObjectsAttachements>();
+        // second GameObjectsAttachements; AddComponent runs only when none is present. Unity's ==
+        // is used, since a missing component can come back as a placeholder that only equals null.
+        var c = target.GetComponent<GameObjectsAttachements>();
+        if (c == null)
+            c = target.AddComponent<GameObjectsAttachements>();
 
         // AddComponent can return null when the component cannot be added, so the node logs and
         // skips rather than throwing.

@@ -78,6 +78,14 @@ public class LoadAssetBundle
 
         if (download.isDone)
         {
+            // A failed download raises Error and registers no bundle.
+            if (!string.IsNullOrEmpty(download.error))
+            {
+                download = null;
+                if (Error != null)
+                    Error(this, new EventArgs());
+                return false;
+            }
             UnityEngine.Debug.LogWarning("I have downloaded " + download.assetBundle);
             assetBundle = download.assetBundle;
             bundle = assetBundle;

@@ -30,6 +30,9 @@ public class PlatformComponentSwitcher : MonoBehaviour
     {
         foreach (var state in stateComponents)
         {
+            // A component removed by an earlier switch is gone.
+            if (state.component == null)
+                continue;
             if (state.IsPlatformAllow(platformName))
             {
                 state.component.enabled = true;

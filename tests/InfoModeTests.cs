@@ -197,6 +197,16 @@ public class InfoModeTests : TestBase
     scene.Buttons.ShootRelease();
     Host.Frame(60);
     Assert.Equal("3/3", scene.Ui.BulletsText.text);
+
+    // A single shot that its event finishes while it runs spends one round.
+    scene.Buttons.SetSingleShot();
+    Host.Frame(10);
+    scene.Buttons.ShootClick();
+    Host.Frame(2);
+    scene.Machine.FinishShot();
+    scene.Buttons.ShootRelease();
+    Host.Frame(60);
+    Assert.Equal("2/3", scene.Ui.BulletsText.text);
   }
 
   [Fact]
@@ -234,6 +244,25 @@ public class InfoModeTests : TestBase
     scene.Buttons.Reload();
     Host.Frame(120);
     Assert.True(dual.HideOnLastFrame[0].activeSelf);
+
+    // Set to hide after the shots, automatic fire hides the second last link after its shot, and
+    // the last one after the last.
+    dual.isBeforeLastBeforeFrame = dual.isLastBeforeFrame = false;
+    scene.Buttons.SetMultyShot();
+    Host.Frame(10);
+    scene.Buttons.ShootHold();
+    for(int i = 0; i < 60 && belt.clip.name != "5"; i++)
+    {
+      Host.Frame();
+    }
+    Assert.False(dual.HideOnBeforeLastFrame[0].activeSelf);
+    Assert.True(dual.HideOnLastFrame[0].activeSelf);
+    scene.HoldUntilEmpty();
+    Host.Frame(10);
+    Assert.False(dual.HideOnLastFrame[0].activeSelf);
+    scene.Buttons.ShootRelease();
+    scene.Buttons.Reload();
+    Host.Frame(120);
 
     rotation.OnClick();
     Host.Frame(60);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Daltalia.DependencyInjection;
+using Daltalia.Launcher;
 using Talrevan.Loading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -77,6 +78,10 @@ public class LauncherTests : TestBase
     {
       string url = content.Package("weapon", "main.ab", "Assets/Scenes/WeaponMenu.unity\nAssets/Scenes/WeaponGame.unity\n");
       RectTransform bar = null;
+      // The install manager tells of each install that ends.
+      var installs = new List<bool>();
+      System.Action<bool> heard = ok => { lock(installs) installs.Add(ok); };
+      InstallManager.Instance.OnCompleteEvent += heard;
       for(int run = 0; run < 3; run++)
       {
         Restart();
@@ -90,6 +95,8 @@ public class LauncherTests : TestBase
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "weapon", "main.ab"), run == 0 ? "Assets/Scenes/WeaponMenu.unity\nAssets/Scenes/WeaponGame.unity\n" : "spoilt");
       }
       Assert.Equal(220f, bar.sizeDelta.x, 3);
+      InstallManager.Instance.OnCompleteEvent -= heard;
+      lock(installs) Assert.Equal(new[] { true, true }, installs);
     }
   }
 

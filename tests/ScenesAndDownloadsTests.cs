@@ -54,6 +54,12 @@ public class SceneSwitchingTests : TestBase
     bar.sizeDelta = new Vector2(100f, 10f);
     Ui.Add<AsyncLoaderFromAssetBundle>(new GameObject("FromBundle"), l => { l.BundleURL = "file://" + bundle; l.Rect = bar; });
     Assert.True(Host.RunUntil(() => Host.ActiveSceneName == "C"));
+    // A bundle that cannot be had leaves the scene as it is.
+    Ui.Add<AsyncLoaderFromAssetBundle>(new GameObject("Missing"), l => { l.BundleURL = "file://" + bundle + ".missing"; l.Rect = bar; });
+    Assert.True(Host.RunUntil(() => Host.Errors.Any()));
+    Host.Frame(2);
+    Assert.Equal("C", Host.ActiveSceneName);
+    Assert.DoesNotContain(Host.Errors, e => e.StartsWith("Exception"));
   }
 
   [Fact]
@@ -213,6 +219,13 @@ public class VersionAndBundlesTests : TestBase
     LoadAssetBundleManager.Instance.UnloadAssetBundlesWithTag("range");
     Assert.Empty(loaded.GetAllScenePaths());
     LoadAssetBundleManager.Instance.UnloadAssetBundles();
+    Assert.False(LoadAssetBundleManager.Instance.IsExistUnloadAssetBundles);
+
+    // A download that fails raises Error and registers nothing.
+    first.Error += (sender, args) => loads.Add("failed");
+    first.Load("file://" + path + ".missing", "", out progress, out loaded);
+    Assert.True(Host.RunUntil(() => !first.UpdateProgress(out progress, out loaded)));
+    Assert.Equal("failed", loads.Last());
     Assert.False(LoadAssetBundleManager.Instance.IsExistUnloadAssetBundles);
 
     var link = new GameObject("Site").AddComponent<OpenURL>();

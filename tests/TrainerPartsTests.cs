@@ -131,7 +131,7 @@ public class TrainerPartsTests : TestBase
 
     // Back to the weapon: the camera comes to between 7 and 9 from the point the orbit graph keeps.
     var back = new GameObject("Back").AddComponent<BackToWeaponMove>();
-    var graph = new uScriptGraph_OrbitView { TargetPosition = new Vector3(0f, 0f, 2f) };
+    var graph = new uScriptGraph_OrbitView { TargetPosition = new Vector3(10f, 0f, 0f) };
     try
     {
       back.ClickButton();

@@ -42,9 +42,11 @@ public class MenusTests : TestBase
     Assert.False(settings.UiLocked);
     Assert.Null(GameObject.Find("IngameMenu"));
 
+    // Escape held opens the menu and leaves it open.
     Host.PressKey(KeyCode.Escape);
-    Host.Frame(2);
+    Host.Frame(3);
     Host.ReleaseKey(KeyCode.Escape);
+    Assert.Contains("IngameMenu", Host.LoadedScenes);
     instructions.OnClick();
     Assert.True(scene.Ui.InstructionsScreen.activeSelf);
     Assert.DoesNotContain("IngameMenu", Host.LoadedScenes);

@@ -75,6 +75,9 @@ namespace Daltalia.Launcher
                 // its Tag, or its entry outlives completion.
                 installCache.Remove(task.Tag);
             }
+
+            if (OnCompleteEvent != null)
+                OnCompleteEvent(obj);
         }
     }
 }

@@ -62,8 +62,10 @@ namespace Talrevan.AssetBundles
 
                 GameObject obj = request.asset as GameObject;
 
-                // The bundle stays loaded after this, unlike in PrefabLoading.
                 GameObject.Instantiate(obj);
+
+                // Unloaded as in PrefabLoading, so the same bundle can be loaded again.
+                bundle.Unload(false);
 
             } // memory is freed from the web stream (www.Dispose() gets called implicitly)
         }

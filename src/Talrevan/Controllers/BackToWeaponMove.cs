@@ -111,18 +111,18 @@ namespace Talrevan.Controllers
             int iMax = 30;
             int count = 0;
 
-            // Each step multiplies the sum of the two points by 0.75 (too far) or 1.25 (too near).
-            // With the target at the origin, a camera at (20,0,0) goes to 15, then 11.25, then
-            // 8.44, which falls inside 7 to 9.
+            // Each step scales the camera's offset from the target by 0.75 (too far) or 1.25 (too
+            // near). With the target at the origin, a camera at (20,0,0) goes to 15, then 11.25,
+            // then 8.44, which falls inside 7 to 9.
             while (distance < minZoom || distance > maxZoom)
             {
                 if (distance > maxZoom)
                 {
-                    position = new Vector3( (position.x + target.x)* 0.75f, (position.y + target.y) * 0.75f, (position.z + target.z)* 0.75f);
+                    position = target + (position - target) * 0.75f;
 
                 }else
                 {
-                    position = new Vector3( (position.x + target.x)*1.25f, (position.y + target.y) * 1.25f, (position.z + target.z) * 1.25f);
+                    position = target + (position - target) * 1.25f;
                 }
                                 
                 distance = Vector3.Distance(position, target);

@@ -282,7 +282,8 @@ namespace Talrevan.InfoMode
 				yield return null;
 			}
 
-			if(!isBeforeLastBeforeFrame && currentSubAnim == MaxAnimationShoot)
+			// The counter still names the shot that just ended: MultyShotEvent advances it below.
+			if(!isBeforeLastBeforeFrame && currentSubAnim == MaxAnimationShoot - 1)
 			{
 				foreach (GameObject o in HideOnBeforeLastFrame)
 				{
@@ -291,7 +292,7 @@ namespace Talrevan.InfoMode
 			}
 
 
-			if (!isLastBeforeFrame && currentSubAnim > MaxAnimationShoot)
+			if (!isLastBeforeFrame && currentSubAnim == MaxAnimationShoot)
 			{
 				foreach (GameObject o in HideOnLastFrame)
 				{

@@ -194,7 +194,7 @@ namespace Talrevan.InfoMode
 		{
 			if (!uiSettings.UiLocked && !isActing && currentBullets > 0)
             {
-                if (shootingType == ShootingType.single) StartCoroutine(SingleShot());
+                if (shootingType == ShootingType.single) StartCoroutine("SingleShot");
                 if (shootingType == ShootingType.multy) StartCoroutine(MultyShot());
             }
 		}
@@ -245,8 +245,7 @@ namespace Talrevan.InfoMode
 			}
 			yield return null;
 			while (!anim.CheckIfIdle) yield return null;
-			// The count drops once the animation is idle; FinishShot also decreases it, so both
-			// running for one shot removes two.
+			// The count drops once the animation is idle, unless FinishShot stopped this first.
 			DecreaseBullets();
 			setBullets();
 			isActing = false;
@@ -255,7 +254,8 @@ namespace Talrevan.InfoMode
 		
 		public void FinishShot()
 		{
-			StopCoroutine(SingleShot());
+			// Started by name, so the running shot is the one stopped.
+			StopCoroutine("SingleShot");
 			isActing = false;
 			DecreaseBullets();
 			setBullets();

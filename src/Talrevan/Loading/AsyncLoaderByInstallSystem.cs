@@ -28,6 +28,7 @@ namespace Talrevan.Loading
 		private FileInstaller loader;
 
 		private bool isLoaded;
+		private bool isFailed;
 		private bool isUnpacking;
 
 		[Inject]
@@ -83,15 +84,19 @@ namespace Talrevan.Loading
 			yield return null;
 
 			loader.Complete += OnLoad;
+			loader.Error += OnLoadFailed;
 			float progress;
 			loader.In(BundleURL, savingPath + "/.bin", savingPath, SaveFolder, "pph", string.Empty, out progress);
 
-			while (!isLoaded)
+			while (!isLoaded && !isFailed)
 			{
 				loader.UpdateProgress(out progress);
 				Rect.sizeDelta = new Vector2(fullSize * progress, Rect.sizeDelta.y);
 				yield return null;
 			}
+			// A failed download or unpacking ends the wait; there is nothing to open.
+			if (isFailed)
+				yield break;
 			Debug.LogWarning("Load Success");
 
 			isUnpacking = false;
@@ -148,6 +153,12 @@ namespace Talrevan.Loading
 		{
 			loader.Complete -= OnLoad;
 			isLoaded = true;
+		}
+
+		private void OnLoadFailed(object sender, EventArgs e)
+		{
+			loader.Error -= OnLoadFailed;
+			isFailed = true;
 		}
 	}
 }

@@ -44,6 +44,8 @@ namespace Talrevan.Loading
 				if (www.error != null)
 				{
 					Debug.LogError(www.error);
+					// There is no bundle to open.
+					yield break;
 				}
 				else
 				{

@@ -167,8 +167,8 @@ namespace Talrevan.Loading
 
         private string progressToText(float val)
         {
-            // Rounds to two places and then adds nine points, so 0.5 shows about 59%.
-            return "Загрузка: " + ((Math.Round(val, 2) + 0.09) * 100).ToString() + "%";
+            // A whole percentage: 0.5 shows 50%.
+            return "Загрузка: " + Math.Round(val * 100).ToString() + "%";
         }
 
         // Async activation of menu scene

@@ -6,9 +6,8 @@ namespace Talrevan.UI
     {
         void Update()
         {
-            // GetKey stays true while the key is held, so UnLoadMenu runs on every frame of the
-            // press.
-            if (Input.GetKey(KeyCode.Escape))
+            // Only the frame the key goes down counts, so holding it does not undo the menu toggle.
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 Hide();
             }
