@@ -140,7 +140,8 @@ namespace Daltalia.UI
                 return go.GetComponent<T>(allowInactive);
             }
 
-            // With allowInactive the path is walked here, so inactive objects along the way are found.
+            // With allowInactive the path is walked here, so inactive objects along the way are
+            // found.
             var targetObjectTransform = Find(go.transform, localTransformPath, allowInactive);
 
             var component = targetObjectTransform != null ? targetObjectTransform.gameObject.GetComponent<T>(allowInactive) : null;
