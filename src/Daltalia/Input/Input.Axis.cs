@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Daltalia.DependencyInjection;
@@ -143,7 +142,7 @@ namespace Daltalia.Input
 			{
 				subscribedAxis.Unsubscribe(target, axisName);
 				// The mode stays while the target still listens to another axis.
-				if (!subscribedAxis.Values.Any(handlers => handlers.Contains(target)))
+				if (!subscribedAxis.IsSubscribed(target))
 					handlersSendMode.Remove(target);
 			}
 

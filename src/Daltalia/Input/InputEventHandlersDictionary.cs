@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Daltalia.Misc;
 
@@ -108,6 +109,14 @@ namespace Daltalia.Input
 			}
 
 			handlers.Add(handler, priority);
+		}
+
+		/// <summary>
+		/// Whether the handler is under any key.
+		/// </summary>
+		public bool IsSubscribed(HandlerType handler)
+		{
+			return Values.Any(handlers => handlers.Contains(handler));
 		}
 
 		public void Unsubscribe(HandlerType handler, KeyType key)

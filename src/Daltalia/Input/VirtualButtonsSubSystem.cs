@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Daltalia.DependencyInjection;
@@ -82,7 +81,7 @@ namespace Daltalia.Input
 				subscribedVirtualKeys.Unsubscribe(target, virtualButtonName);
 
 				// The mask stays while the target still listens to another button.
-				if (!subscribedVirtualKeys.Values.Any(handlers => handlers.Contains(target)))
+				if (!subscribedVirtualKeys.IsSubscribed(target))
 					subscribedHandlersMask.Remove(target);
 			}
 
