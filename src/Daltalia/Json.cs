@@ -73,8 +73,7 @@ namespace Daltalia
 			{
 				// CastFloat is used because JsonFx may give back numbers as double or int rather
 				// than float.
-				var quaternion = new Quaternion(CastFloat(value["x"]), CastFloat(value["y"]), CastFloat(value["z"]), CastFloat(value["w"]));
-				return quaternion;
+				return new Quaternion(CastFloat(value["x"]), CastFloat(value["y"]), CastFloat(value["z"]), CastFloat(value["w"]));
 			}
 		}
 
@@ -100,8 +99,7 @@ namespace Daltalia
 
 			public override object ReadJson(System.Type type, Dictionary<string, object> value)
 			{
-				var vector = new Vector3(CastFloat(value["x"]), CastFloat(value["y"]), CastFloat(value["z"]));
-				return vector;
+				return new Vector3(CastFloat(value["x"]), CastFloat(value["y"]), CastFloat(value["z"]));
 			}
 		}
 
@@ -126,8 +124,7 @@ namespace Daltalia
 
 			public override object ReadJson(System.Type type, Dictionary<string, object> value)
 			{
-				var vector = new Vector2(CastFloat(value["x"]), CastFloat(value["y"]));
-				return vector;
+				return new Vector2(CastFloat(value["x"]), CastFloat(value["y"]));
 			}
 		}
 	}

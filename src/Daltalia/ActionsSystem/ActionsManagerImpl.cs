@@ -139,22 +139,22 @@ namespace Daltalia.ActionsSystem
 				// on the subtype finds it as well as its own declared actions.
 				if (info.MethodInfo.DeclaringType != type)
 				{
-					var ba = this.FindAction(info.MethodInfo.DeclaringType, name);
-					if (ba == null)
+					var inheritedAction = this.FindAction(info.MethodInfo.DeclaringType, name);
+					if (inheritedAction == null)
 					{
 						Debug.LogError("Can not find action [" + name + "] in parent class/interface [" + info.MethodInfo.DeclaringType + "] parent type [" + type + "]");
 						continue;
 					}
 
-					var betterAction = ba as DaltaliaActionBase;
-					if (betterAction == null)
+					var baseAction = inheritedAction as DaltaliaActionBase;
+					if (baseAction == null)
 					{
-						Debug.LogError("Action [" + ba + "] can not be casted to DaltaliaActionBase");
+						Debug.LogError("Action [" + inheritedAction + "] can not be casted to DaltaliaActionBase");
 						continue;
 					}
 
 					var fullName = GetFullActionName(type.Name, name);
-					a = (DaltaliaAction)new DaltaliaOverriddenActionImpl(betterAction, fullName, type);
+					a = new DaltaliaOverriddenActionImpl(baseAction, fullName, type);
 				}
 				else
 				{

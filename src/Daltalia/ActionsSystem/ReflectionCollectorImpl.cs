@@ -107,8 +107,8 @@ namespace Daltalia.ActionsSystem
             {
                 // Only a single matching attribute supplies the type name; with none or several,
                 // the full type name is used.
-                ActionHandler tah = attributes.Length == 1 ? (ActionHandler)attributes[0] : null;
-                string name = tah != null && !string.IsNullOrEmpty(tah.Name) ? tah.Name : type.FullName;
+                ActionHandler typeAttribute = attributes.Length == 1 ? (ActionHandler)attributes[0] : null;
+                string name = typeAttribute != null && !string.IsNullOrEmpty(typeAttribute.Name) ? typeAttribute.Name : type.FullName;
                 typeInfo = new TypeInfo(type, name, allActionsInfo, actualActionsInfo);
             }
             this.RegisterType(type, typeInfo);
@@ -137,9 +137,9 @@ namespace Daltalia.ActionsSystem
                                             | System.Reflection.BindingFlags.DeclaredOnly);
             foreach (System.Reflection.MethodInfo method in methods)
             {
-                object[] mattributes = Attribute.GetCustomAttributes(method, typeof(ActionHandler), false);
-                ActionHandler mah = mattributes.Length == 1 ? (ActionHandler)mattributes[0] : null;
-                if (mah == null)
+                object[] methodAttributes = Attribute.GetCustomAttributes(method, typeof(ActionHandler), false);
+                ActionHandler methodAttribute = methodAttributes.Length == 1 ? (ActionHandler)methodAttributes[0] : null;
+                if (methodAttribute == null)
                 {
                     continue;
                 }
@@ -151,12 +151,12 @@ namespace Daltalia.ActionsSystem
                 // This only logs a warning; the method is still registered below.
                 if (method.DeclaringType != null && (method.DeclaringType != currentType) && method.IsVirtual)
                 {
-                    UnityEngine.Debug.LogWarning(string.Format("Got overridden virtual method [{0}:{1}], can not identify attributes correctly. Attributes count [{2}]", currentType.Name, method.Name, mattributes.Length));
+                    UnityEngine.Debug.LogWarning(string.Format("Got overridden virtual method [{0}:{1}], can not identify attributes correctly. Attributes count [{2}]", currentType.Name, method.Name, methodAttributes.Length));
                 }
-                string name = mah.GetActionName(method);
+                string name = methodAttribute.GetActionName(method);
                 int prevInfoIndex = FindActionIndexByName(actualActionsInfo, name);
                 ActionInfo prevInfo = prevInfoIndex == -1 ? null : actualActionsInfo[prevInfoIndex];
-                ActionInfo actionInfo = new ActionInfo(mah, method, prevInfo);
+                ActionInfo actionInfo = new ActionInfo(methodAttribute, method, prevInfo);
                 allActionsInfo.Add(actionInfo);
                 if (prevInfoIndex == -1)
                 {

@@ -141,9 +141,9 @@ namespace Daltalia.DependencyInjection
         {
             if (this.constructor != null)
             {
-                foreach (var parapItem in this.constructor.ParamsInfo)
+                foreach (var paramItem in this.constructor.ParamsInfo)
                 {
-                    yield return new TypeDependency(parapItem.Type, parapItem.MappedName);
+                    yield return new TypeDependency(paramItem.Type, paramItem.MappedName);
                 }
             }
 
@@ -162,9 +162,9 @@ namespace Daltalia.DependencyInjection
             if (methods != null)
                 foreach (var method in methods)
                 {
-                    foreach (var parapItem in method.ParamsInfo)
+                    foreach (var paramItem in method.ParamsInfo)
                     {
-                        yield return new TypeDependency(parapItem.Type, parapItem.MappedName);
+                        yield return new TypeDependency(paramItem.Type, paramItem.MappedName);
                     }
                 }
         }

@@ -79,9 +79,9 @@ namespace Daltalia.DependencyInjection
       applicationPause.Invoke(pause);
     }
 
-    public void OnApplicationFocus(bool fucus)
+    public void OnApplicationFocus(bool focus)
     {
-      applicationFocus.Invoke(fucus);
+      applicationFocus.Invoke(focus);
     }
 
     public void OnApplicationQuit()

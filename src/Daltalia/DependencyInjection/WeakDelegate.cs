@@ -41,12 +41,12 @@ namespace Daltalia.DependencyInjection
     {
       for(int i = 0; i <  delegateList.Count; i++)
       {
-        var health = delegateList[i];
-        if(health == null || !health.Target.IsAlive)
+        var record = delegateList[i];
+        if(record == null || !record.Target.IsAlive)
         {
           continue;
         }
-        if(health.Target.Target == del.Target && health.Method == del.Method)
+        if(record.Target.Target == del.Target && record.Method == del.Method)
         {
           // A null placeholder instead of removal keeps indices stable if Remove runs during
           // Invoke; Invoke compacts the list later.
@@ -60,24 +60,24 @@ namespace Daltalia.DependencyInjection
     {
       for(int i = 0; i < delegateList.Count; i++)
       {
-        var health = delegateList[i];
-        if(health == null)
+        var record = delegateList[i];
+        if(record == null)
         {
           // The decrement revisits the index that the next entry has shifted into.
           delegateList.RemoveAt(i--);
           continue;
         }
-        if(!health.Target.IsAlive)
+        if(!record.Target.IsAlive)
         {
           // The target was collected while still subscribed.
-          UnityEngine.Debug.LogWarning(string.Format("Object of type {0}(method '{1}') don't removed from delegate", health.TargetType, health.Method.Name));
+          UnityEngine.Debug.LogWarning(string.Format("Object of type {0}(method '{1}') don't removed from delegate", record.TargetType, record.Method.Name));
           delegateList.RemoveAt(i--);
           continue;
         }
         // A failing handler is logged, and the remaining handlers still run.
         try
         {
-          health.Method.Invoke(health.Target.Target, parameters);
+          record.Method.Invoke(record.Target.Target, parameters);
         }
         catch(Exception e)
         {

@@ -65,8 +65,7 @@ namespace Daltalia.IO
 			// Both parts are expanded before combining, so a rooted second part replaces the
 			// first, as it does in System.IO.Path.Combine.
 			var combinedPath = System.IO.Path.Combine(c1, c2);
-			var revertConvert = RevertConvertPath(combinedPath);
-			return revertConvert;
+			return RevertConvertPath(combinedPath);
 		}
 
 		public static string GetDirectoryName(string path)

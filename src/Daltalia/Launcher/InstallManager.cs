@@ -67,7 +67,7 @@ namespace Daltalia.Launcher
             return null;
         }
 
-        private void Oncomplete(InstallTaskQueue task, bool obj)
+        private void Oncomplete(InstallTaskQueue task, bool success)
         {
             lock (lockObject)
             {
@@ -77,7 +77,7 @@ namespace Daltalia.Launcher
             }
 
             if (OnCompleteEvent != null)
-                OnCompleteEvent(obj);
+                OnCompleteEvent(success);
         }
     }
 }

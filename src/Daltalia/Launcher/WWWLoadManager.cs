@@ -55,7 +55,7 @@ namespace Daltalia.Launcher
                 // Raises the per-host connection limit. A url that fails to parse is only logged,
                 // and the loader is still created.
                 if (servicePoint != null)
-                    servicePoint.ConnectionLimit = 99;
+                    servicePoint.ConnectionLimit = maxConnectionCount;
             }
             catch (System.Exception)
             { UnityEngine.Debug.LogWarning(UnityEngine.StackTraceUtility.ExtractStackTrace()); }

@@ -133,8 +133,7 @@ namespace Daltalia.Launcher
             int lengthInt = Convert.ToInt32(length);
             FileInfo info = new FileInfo(file);
             int assetSize = (int)info.Length;
-            bool result = assetSize == lengthInt;
-            return result;
+            return assetSize == lengthInt;
         }
 
         private bool CheckMD5Sum()

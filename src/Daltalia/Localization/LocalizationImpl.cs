@@ -8,7 +8,6 @@ using Daltalia.IO;
 using Directory = Daltalia.IO.Directory;
 using File = Daltalia.IO.File;
 using Path = Daltalia.IO.Path;
-using UnityEngineDirectory = System.IO.Directory;
 
 namespace Daltalia.Localization
 {
@@ -132,11 +131,11 @@ namespace Daltalia.Localization
 				// A file that could not be read is left as it is rather than overwritten.
 				if (unreadableLanguages.Contains(languagePair.Key))
 					continue;
-				Language checkedlanguage = LoadLanguage(languagePair.Key);
+				Language checkedLanguage = LoadLanguage(languagePair.Key);
 				// Every language file is loaded and rewritten so that at most one has defaultLan.
 				// An unknown name clears the flag on all of them.
-				checkedlanguage.defaultLan = languagePair.Key == lang;
-				SaveLanguage(checkedlanguage);
+				checkedLanguage.defaultLan = languagePair.Key == lang;
+				SaveLanguage(checkedLanguage);
 			}
 		}
 
@@ -273,7 +272,7 @@ namespace Daltalia.Localization
 			Directory.Delete(LocalizationPath + name, true);
 		}
 
-		private const string DictinaryName = "/mainDictionary.json";
+		private const string DictionaryName = "/mainDictionary.json";
 
 		public Language LoadLanguage(string lang)
 		{
@@ -282,7 +281,7 @@ namespace Daltalia.Localization
 			if (languages[lang] != null)
 				return languages[lang];
 
-			string path = LocalizationPath + lang + DictinaryName;
+			string path = LocalizationPath + lang + DictionaryName;
 
 			try
 			{
@@ -306,7 +305,7 @@ namespace Daltalia.Localization
 			string json = Json.Serialize(lang, prettyPrint: true);
 			Directory.CreateDirectory(LocalizationPath + lang.name);
 
-			File.WriteAllText(LocalizationPath + lang.name + DictinaryName, json, new UTF8Encoding());
+			File.WriteAllText(LocalizationPath + lang.name + DictionaryName, json, new UTF8Encoding());
 		}
 
 		//поиск языков
@@ -317,7 +316,7 @@ namespace Daltalia.Localization
 			{
 				// The folder name becomes the key; only folders holding mainDictionary.json count.
 				string fileName = Path.GetFileNameWithoutExtension(dir);
-				if (!languages.ContainsKey(fileName) && File.Exists(dir + DictinaryName))
+				if (!languages.ContainsKey(fileName) && File.Exists(dir + DictionaryName))
 					languages[fileName] = null;
 			}
 		}

@@ -13,7 +13,7 @@ namespace Daltalia.Misc
         public const int InvalidIndex = -1;
 
         private readonly List<KeyValuePair<TKey, TSortValue>> items = new List<KeyValuePair<TKey, TSortValue>>();
-        private static readonly SortValueComarer sortValueComarer = new SortValueComarer();
+        private static readonly SortValueComparer sortValueComparer = new SortValueComparer();
 
         #region IEnumerable<TKey>
         IEnumerator<TKey> IEnumerable<TKey>.GetEnumerator()
@@ -46,7 +46,7 @@ namespace Daltalia.Misc
             // value exists, which -index - 1 undoes; for example -3 becomes 2. With equal sort
             // values it may return any matching index, so the order among equal priorities is not
             // fixed.
-            var index = this.items.BinarySearch(pair, sortValueComarer);
+            var index = this.items.BinarySearch(pair, sortValueComparer);
             if (index < 0)
             {
                 index = -index - 1;
@@ -133,7 +133,7 @@ namespace Daltalia.Misc
         #endregion
 
 
-        private class SortValueComarer : IComparer<KeyValuePair<TKey, TSortValue>>
+        private class SortValueComparer : IComparer<KeyValuePair<TKey, TSortValue>>
         {
             public int Compare(KeyValuePair<TKey, TSortValue> x, KeyValuePair<TKey, TSortValue> y)
             {

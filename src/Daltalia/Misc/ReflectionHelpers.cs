@@ -42,13 +42,13 @@ namespace Daltalia.Misc
         /// </summary>
         public static bool CompareMembers<T>(T src, T dst, BindingFlags bindingFlags)
         {
-            var ty = src.GetType();
-            if (ty != dst.GetType())
+            var type = src.GetType();
+            if (type != dst.GetType())
             {
                 return false;
             }
 
-            var diffs = from field in ty.GetFields(bindingFlags)
+            var diffs = from field in type.GetFields(bindingFlags)
                         select new { field, srcVal = field.GetValue(src) }
                         into a
                         let dstVal = a.field.GetValue(dst)
@@ -59,7 +59,7 @@ namespace Daltalia.Misc
                 return false;
             }
 
-            var propDiffs = from prop in ty.GetProperties(bindingFlags)
+            var propDiffs = from prop in type.GetProperties(bindingFlags)
                             select new { prop, srcVal = prop.GetValue(src, null) }
                             into a
                             let dstVal = a.prop.GetValue(dst, null)
@@ -90,17 +90,17 @@ namespace Daltalia.Misc
         /// </summary>
         public static void CopyMembers<T>(T src, T dst, BindingFlags bindingFlags)
         {
-            var ty = src.GetType();
-            if (ty != dst.GetType())
+            var type = src.GetType();
+            if (type != dst.GetType())
             {
                 throw new ArgumentException("Source type must match destination type");
             }
-            foreach (var f in ty.GetFields(bindingFlags))
+            foreach (var f in type.GetFields(bindingFlags))
             {
                 var srcVal = f.GetValue(src);
                 f.SetValue(dst, srcVal);
             }
-            foreach (var p in ty.GetProperties(bindingFlags))
+            foreach (var p in type.GetProperties(bindingFlags))
             {
                 var srcVal = p.GetValue(src, null);
                 p.SetValue(dst, srcVal, null);

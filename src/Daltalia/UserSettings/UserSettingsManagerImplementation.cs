@@ -89,8 +89,7 @@ namespace Daltalia.UserSettings
 					return null;
 
 				string json = File.ReadAllText(storePath);
-				var settings = (UserSettings)Json.Deserialize(json, settingsType);
-				return settings;
+				return (UserSettings)Json.Deserialize(json, settingsType);
 			}
 			catch (Exception exception)
 			{

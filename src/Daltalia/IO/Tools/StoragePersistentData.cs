@@ -64,7 +64,7 @@ namespace Daltalia.IO.Tools
 			var bytes = Convert.FromBase64String(data);
 
 			// Delete old build
-			if (Directory.Exists("($builddata)"))
+			if (Directory.Exists(Path.BuildDataPath))
 			{
 				if (File.Exists("($builddata)/.timestamp"))
 				{
@@ -75,14 +75,14 @@ namespace Daltalia.IO.Tools
 						return;
 				}
 
-				Directory.Delete("($builddata)", true);
+				Directory.Delete(Path.BuildDataPath, true);
 			}
 
-			Directory.CreateDirectory("($builddata)");
+			Directory.CreateDirectory(Path.BuildDataPath);
 
 			// Extract new data
 			var decoder = new FileSystemDecoder(new MemoryStream(bytes));
-			decoder.ExtractAll("($builddata)");
+			decoder.ExtractAll(Path.BuildDataPath);
 			// The stamp is written last, so an interrupted extraction has no stamp and is wiped
 			// and redone on the next start.
 			File.WriteAllText("($builddata)/.timestamp", TimeStamp);
@@ -97,7 +97,7 @@ namespace Daltalia.IO.Tools
 			if (!Directory.Exists(cachePath))
 				return;
 
-			Directory.CopyRecursive(cachePath, "($persistent)", true);
+			Directory.CopyRecursive(cachePath, Path.PersistentPath, true);
 		}
 
 		private void OnDestroy()
