@@ -135,13 +135,13 @@ namespace Daltalia.Cameras
 
             // startValueYDelta puts height in zoom units, so defaultZoom matches the starting
             // height.
-            var everyCamerasPos = delta.y + controller.LogicalPosition.y + startValueYDelta;
+            var predictedHeight = delta.y + controller.LogicalPosition.y + startValueYDelta;
             // Pulls delta back along the ray until the height is at the limit. With a straight-down
             // ray, minZoom 1 and a predicted -9, the correction adds 10 to y, giving 1.
-            if (everyCamerasPos < settings.minZoom)
-                delta -= ray.direction * ((everyCamerasPos - settings.minZoom) / ray.direction.y);
-            else if (everyCamerasPos > settings.maxZoom)
-                delta -= ray.direction * ((everyCamerasPos - settings.maxZoom) / ray.direction.y);
+            if (predictedHeight < settings.minZoom)
+                delta -= ray.direction * ((predictedHeight - settings.minZoom) / ray.direction.y);
+            else if (predictedHeight > settings.maxZoom)
+                delta -= ray.direction * ((predictedHeight - settings.maxZoom) / ray.direction.y);
 
             // Moving does not magnify an orthographic view, so the size changes instead. The
             // camera is moved temporarily to find how the cursor's point on the y=0 plane shifts,

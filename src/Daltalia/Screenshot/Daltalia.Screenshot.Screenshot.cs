@@ -17,7 +17,7 @@ namespace Daltalia.Screenshot
 		ScreenshotSaver Saver { get; }
 		ScreenshotPositionLabeling ScreenshotPositionLabeling { get; }
 		ScreenshotUserSettings UserSettings { get; }
-		WatermakrsPlacer WatermakrsPlacer { get; }
+		WatermarksPlacer WatermarksPlacer { get; }
 
 		void Release();
 		void TakeScreenshot();

@@ -15,7 +15,7 @@ namespace Daltalia.Screenshot
         {
             container.RegisterType<TextureEncoder, TextureEncoderImpl>(new LifetimeSingleton());
             container.RegisterType<AudioNotification, AudioNotificationImpl>();
-            container.RegisterType<WatermakrsPlacer, WatermakrsPlacerImpl>();
+            container.RegisterType<WatermarksPlacer, WatermarksPlacerImpl>();
             container.RegisterType<ScreenshotPositionLabeling, ScreenshotPositionLabelingImpl>();
         }
     }
@@ -130,7 +130,7 @@ namespace Daltalia.Screenshot
     /// Draws the watermark in the bottom right corner of each frame the camera renders between
     /// Init and Done.
     /// </summary>
-    public class WatermakrsPlacerImpl : WatermakrsPlacer
+    public class WatermarksPlacerImpl : WatermarksPlacer
     {
         private bool placing;
         private int width;

@@ -21,7 +21,7 @@ namespace Daltalia.Screenshot {
         Camera screenshotCamera;
         bool screenshotInProgress;
         ScreenshotPositionLabeling screenshotPositionLabeling;
-        WatermakrsPlacer watermakrsPlacer;
+        WatermarksPlacer watermarksPlacer;
 
         public event ScreenshotComplitedDelegate OnComplited = (a, b) => { };
 
@@ -55,8 +55,8 @@ namespace Daltalia.Screenshot {
             get { return userSettings; }
         }
 
-        public WatermakrsPlacer WatermakrsPlacer {
-            get { return watermakrsPlacer; }
+        public WatermarksPlacer WatermarksPlacer {
+            get { return watermarksPlacer; }
         }
 
 
@@ -70,7 +70,7 @@ namespace Daltalia.Screenshot {
             OnPostProcessing(this, screenshotTexture);
 
             // done watermarks
-            watermakrsPlacer.Done();
+            watermarksPlacer.Done();
 
             // init saver            
             var format = userSettings.format == ScreenshotFormat.JPEG ? "Jpeg" : "PNG";
@@ -148,13 +148,13 @@ namespace Daltalia.Screenshot {
         /// </summary>
         void BeforeTakeScreenshot(ScreenshotProcessor screenshotProcessor, Camera cam) {
             screenshotInProgress = true;
-            watermakrsPlacer.Init(cam);
+            watermarksPlacer.Init(cam);
         }
 
 
         [DependencyInjection.InjectMethod]
         void Init(ScreenshotProcessor screenshotProcessor, ScreenshotSaver screenshotSave,
-            AudioNotification audioNotification, WatermakrsPlacer watermakrsPlacer,
+            AudioNotification audioNotification, WatermarksPlacer watermarksPlacer,
             ScreenshotPositionLabeling screenshotPositionLabeling, CameraManager cameraManager,
             ApplicationEvents applicationEvents) {
             this.processor = screenshotProcessor;
@@ -162,7 +162,7 @@ namespace Daltalia.Screenshot {
 
             this.audioNotification = audioNotification;
 
-            this.watermakrsPlacer = watermakrsPlacer;
+            this.watermarksPlacer = watermarksPlacer;
             this.screenshotPositionLabeling = screenshotPositionLabeling;
 
             this.cameraManager = cameraManager;
@@ -171,7 +171,7 @@ namespace Daltalia.Screenshot {
             // Developer settings come from a Resources asset; if it is absent the following line
             // throws.
             devSettings = (ScreenshotDeveloperSettings) Resources.Load("ScreenshotDeveloperSettings");
-            watermakrsPlacer.Settings = devSettings.watermark;
+            watermarksPlacer.Settings = devSettings.watermark;
 
 
             // Subscribing here ties this instance to the processor's before, after and completion
@@ -194,7 +194,7 @@ namespace Daltalia.Screenshot {
         /// </summary>
         void OnPostRender(DaltaliaCamera cam) {
             if (userSettings.placeWaterMark && screenshotCamera != null) {
-                watermakrsPlacer.CameraPostRender(screenshotCamera);
+                watermarksPlacer.CameraPostRender(screenshotCamera);
             }
         }
 
@@ -203,7 +203,7 @@ namespace Daltalia.Screenshot {
             // watermarks.
             if (screenshotInProgress) {
                 screenshotInProgress = false;
-                watermakrsPlacer.Done();
+                watermarksPlacer.Done();
             }
             OnComplited(this, succeeded);
         }

@@ -5,7 +5,7 @@ namespace Daltalia.Screenshot
 	/// <summary>
 	/// Init starts watermark placement, CameraPostRender draws, and Done ends it.
 	/// </summary>
-	public interface WatermakrsPlacer
+	public interface WatermarksPlacer
 	{
 		WatermarkSettings Settings { get; set; }
 
