@@ -140,8 +140,8 @@ namespace Daltalia.UI
 
         private void AutodetectSelectedColorRect()
         {
-            Rect rcf;
-            isColorDefined = IsColorPresentOnColorMap(selectedColor, out rcf);            
+            Rect mapRect;
+            isColorDefined = IsColorPresentOnColorMap(selectedColor, out mapRect);            
         }
 
         /// <summary>

@@ -22,18 +22,18 @@ namespace Daltalia.UI{
 			{
 				// Registered on every enable; the first position is applied right away so the
 				// highlight matches the current color before any change event.
-				colorPalette.ColorChanged.AddListener(UpdateHigthligthPosition);
-				UpdateHigthligthPosition(colorPalette.SelectedColor);
+				colorPalette.ColorChanged.AddListener(UpdateHighlightPosition);
+				UpdateHighlightPosition(colorPalette.SelectedColor);
 			}
 		}
 
 		void OnDisable()
 		{
 			if(colorPalette != null)
-				colorPalette.ColorChanged.RemoveListener(UpdateHigthligthPosition);
+				colorPalette.ColorChanged.RemoveListener(UpdateHighlightPosition);
 		}
 		
-		private void UpdateHigthligthPosition(Color selColor)
+		private void UpdateHighlightPosition(Color selColor)
 		{
 			Rect mapRect;
 			// mapRect is in normalized map units (0..1), so it is scaled by the parent's size

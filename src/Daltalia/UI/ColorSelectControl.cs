@@ -115,7 +115,7 @@ namespace Daltalia.UI{
 	/// </summary>
 	public class ColorSelectControlWrapper : uGUIControlWrapper
 	{
-		[Inject("for_wrapper")]
+		[Inject(uGUIWrappers.WrapperTag)]
 		private readonly ColorSelectControl colorSelectControl;
 		
 		public Action<Color> ColorChanged = delegate{};
@@ -158,7 +158,7 @@ namespace Daltalia.UI{
 		{
 			// The tag matches the Inject attribute on the wrapper field, and the wrapper is keyed
 			// by the control's full type name.
-			container.DeclareType<ColorSelectControl>("for_wrapper");
+			container.DeclareType<ColorSelectControl>(uGUIWrappers.WrapperTag);
 			container.RegisterType<uGUIControlWrapper, ColorSelectControlWrapper>(typeof(ColorSelectControl).FullName);
 		}
 	}

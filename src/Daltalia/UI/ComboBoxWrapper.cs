@@ -10,7 +10,7 @@ namespace Daltalia.UI{
 	/// </summary>
 	public class ComboBoxWrapper : uGUIControlWrapper
 	{
-		[Inject("for_wrapper")]
+		[Inject(uGUIWrappers.WrapperTag)]
 		private readonly ComboBox comboBox;
 		
 		public Action<int> SelectedItemIndexChanged = delegate{};
@@ -52,7 +52,7 @@ namespace Daltalia.UI{
 	{
 		public override void RegisterTypes(Container container)
 		{
-			container.DeclareType<ComboBox>("for_wrapper");
+			container.DeclareType<ComboBox>(uGUIWrappers.WrapperTag);
 			container.RegisterType<uGUIControlWrapper, ComboBoxWrapper>(typeof(ComboBox).FullName);
 			// DynamicContainer derives from ComboBox, so the same wrapper serves both type names.
 			container.RegisterType<uGUIControlWrapper, ComboBoxWrapper>(typeof(DynamicContainer).FullName);

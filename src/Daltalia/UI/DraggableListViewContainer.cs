@@ -16,9 +16,9 @@ namespace Daltalia.UI
 
             rt.pivot = new Vector2(0f, 1f);
 
-            var myrt = (RectTransform)gameObject.transform;
+            var ownRect = (RectTransform)gameObject.transform;
 
-            rt.sizeDelta = new Vector2(myrt.rect.width, myrt.rect.height);
+            rt.sizeDelta = new Vector2(ownRect.rect.width, ownRect.rect.height);
 
             preview.AddComponent<ListViewImpl>();
 

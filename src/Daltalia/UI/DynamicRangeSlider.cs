@@ -59,8 +59,7 @@ namespace Daltalia.UI
                     return shadowValue;
                 }
                 // Example: Min 10, Max 30 and slider 0.25 give 15.
-                var val = (float)((MaxValue - MinValue) * slider.value + MinValue);
-                return val;
+                return (MaxValue - MinValue) * slider.value + MinValue;
             }
 
             set

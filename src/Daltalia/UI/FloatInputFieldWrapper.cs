@@ -6,7 +6,7 @@ namespace Daltalia.UI
 {
     public class FloatInputFieldWrapper : uGUIControlWrapper
     {
-        [Inject("for_wrapper")]
+        [Inject(uGUIWrappers.WrapperTag)]
         private readonly FloatInputField floatInputField;
         
         public Action<float> ValueChanged = delegate { };

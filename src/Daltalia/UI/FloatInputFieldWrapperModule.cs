@@ -7,8 +7,8 @@ namespace Daltalia.UI
     {
         public override void RegisterTypes(Container container) 
         {
-            // The "for_wrapper" key must match the Inject attribute on the wrapper field.
-            container.DeclareType<FloatInputField>("for_wrapper");
+            // The wrapper tag must match the Inject attribute on the wrapper field.
+            container.DeclareType<FloatInputField>(uGUIWrappers.WrapperTag);
             container.RegisterType<uGUIControlWrapper, FloatInputFieldWrapper>(typeof(FloatInputField).FullName);
         }
     }

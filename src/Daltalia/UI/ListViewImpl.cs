@@ -146,8 +146,8 @@ namespace Daltalia.UI
         /// </summary>
         public void AcceptListItemClick(PointerEventData eventData, ListItem listItem)
         {
-            var draggble = GetComponent<DraggableContainer>();
-            if (draggble != null && draggble.DraggingInProgress)
+            var draggable = GetComponent<DraggableContainer>();
+            if (draggable != null && draggable.DraggingInProgress)
                 return;
 
             List<ListItem> newSelection = new List<ListItem>();
@@ -173,8 +173,8 @@ namespace Daltalia.UI
         {
             ListItem[] previousSelection = Selection.ToArray();
             Selection = newSelection;
-            var selectionChnaged = !previousSelection.SequenceEqual(Selection);
-            OnSelectionSetByUser.Invoke(selectionChnaged);
+            var selectionChanged = !previousSelection.SequenceEqual(Selection);
+            OnSelectionSetByUser.Invoke(selectionChanged);
         }
         /// <summary>
         /// Attaching twice is a no-op. Only items whose transform is a RectTransform get an entry

@@ -147,12 +147,12 @@ namespace Daltalia.UI
             }
 
             // close other windows
-            foreach (PopupWindow poupWindow in openedPopupWindows.Keys.ToArray())
+            foreach (PopupWindow openedWindow in openedPopupWindows.Keys.ToArray())
             {
-                if (!IsHasParent(poupWindow, parent))
+                if (!IsHasParent(openedWindow, parent))
                     continue;
 
-                poupWindow.Close();
+                openedWindow.Close();
             }
 
             // Records the original parent before reparenting under the popup root, or this

@@ -10,7 +10,7 @@ namespace Daltalia.UI
     /// </summary>
     public class ToggleWrapper : uGUIControlWrapper
     {
-        [Inject("for_wrapper")]
+        [Inject(uGUIWrappers.WrapperTag)]
         private readonly Toggle toggle;
 
         private bool storedState;

@@ -8,8 +8,8 @@ namespace Daltalia.UI
     {
         public override void RegisterTypes(Container container)
         {
-            // The "for_wrapper" name matches the Inject attribute on ToggleWrapper's toggle field.
-            container.DeclareType<Toggle>("for_wrapper");
+            // The wrapper tag matches the Inject attribute on ToggleWrapper's toggle field.
+            container.DeclareType<Toggle>(uGUIWrappers.WrapperTag);
             container.RegisterType<uGUIControlWrapper, ToggleWrapper>(typeof(Toggle).FullName);
         }
     }

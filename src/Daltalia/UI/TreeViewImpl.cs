@@ -106,7 +106,7 @@ namespace Daltalia.UI
 			pointerItemDownPos = eventData.position;
 			if (handleChangeSelectionOnMouseDown)
 			{
-				AcceptItemChlick(eventData, item);
+				AcceptItemClick(eventData, item);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace Daltalia.UI
 				{
 					if (!handleChangeSelectionOnMouseDown)
 					{
-						AcceptItemChlick(eventData, item);
+						AcceptItemClick(eventData, item);
 					}
 				}
 			}
@@ -200,7 +200,7 @@ namespace Daltalia.UI
 		/// Without multiselect every click selects just the item; Ctrl toggles it; Shift selects a
 		/// range; a plain click replaces the selection.
 		/// </summary>
-		private void AcceptItemChlick(PointerEventData eventData, TreeNode item)
+		private void AcceptItemClick(PointerEventData eventData, TreeNode item)
 		{
 			var newSelection = new List<TreeNode>();
 
