@@ -10,16 +10,14 @@ namespace  Talrevan
         /// </summary>
         public static GameObject FindWorldSpaceCanvas()
         {
-            GameObject canvas = GameObject.Find("WorldSpaceCanvas");
-            return canvas;
+            return GameObject.Find("WorldSpaceCanvas");
         }
 
         public static GameObject FindMovementCamera()
         {
             // The path must match the scene hierarchy exactly. Renaming any parent breaks the
             // lookup.
-            GameObject movementCamera = GameObject.Find("SceneRoot/Cameras/Movement Camera");
-            return movementCamera;
+            return GameObject.Find("SceneRoot/Cameras/Movement Camera");
         }
 
     }

@@ -108,8 +108,7 @@ namespace Talrevan.Loading
 		Button FindButtonWithName(string objName)
 		{
 			var allButtons = GetComponentsInChildren<UnityEngine.UI.Button>(true);
-			var searchButton = allButtons.FirstOrDefault(t => t.name == objName);
-			return searchButton;
+			return allButtons.FirstOrDefault(t => t.name == objName);
 		}
 
 

@@ -119,18 +119,18 @@ namespace Talrevan.StateSystem
             // count. A child with no BasicAction gets an AnimAction added to it.
             for (var i = 0; i <= ActionsList.Count; i++)
             {
-                var o = transform.Find(i.ToString());
-                if (o == null)
+                var child = transform.Find(i.ToString());
+                if (child == null)
                 {
                     Debug.LogError("No object called " + i + " found!");
                     continue;
                 }
-                var b = o.GetComponent<BasicAction>();
-                if (b == null)
+                var action = child.GetComponent<BasicAction>();
+                if (action == null)
                 {
-                    b = o.gameObject.AddComponent<AnimAction>();
+                    action = child.gameObject.AddComponent<AnimAction>();
                 }
-                ActionsList.Add(b);
+                ActionsList.Add(action);
             }
         }
 

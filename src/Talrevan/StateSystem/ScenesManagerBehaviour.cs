@@ -92,11 +92,11 @@ namespace Talrevan.StateSystem
 		{
 			var menuName = string.Empty;
 
-			foreach (var the in manager.mainBundle.GetAllScenePaths())
+			foreach (var scenePath in manager.mainBundle.GetAllScenePaths())
 			{
-				if (System.IO.Path.GetFileNameWithoutExtension(the).Contains("Menu"))
+				if (System.IO.Path.GetFileNameWithoutExtension(scenePath).Contains("Menu"))
 				{
-					menuName = System.IO.Path.GetFileNameWithoutExtension(the);
+					menuName = System.IO.Path.GetFileNameWithoutExtension(scenePath);
 				}
 			}
 

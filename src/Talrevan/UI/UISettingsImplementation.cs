@@ -2,7 +2,7 @@ using Daltalia.DependencyInjection;
 
 namespace Talrevan.UI
 {
-    public class UISettingsmpletementation: UISettings
+    public class UISettingsImplementation: UISettings
     {
         public bool UiLocked { get; set; }
     }
@@ -12,7 +12,7 @@ namespace Talrevan.UI
 		public override void RegisterTypes(Container container)
 		{
             // Registered as a singleton, so every injected UISettings shares one UiLocked flag.
-            container.RegisterType<UISettings, UISettingsmpletementation>(new LifetimeSingleton());
+            container.RegisterType<UISettings, UISettingsImplementation>(new LifetimeSingleton());
             container.RegisterType<Talrevan.StateSystem.GameSettings, Talrevan.StateSystem.GameSettingsImpletementation>(new LifetimeSingleton());
 		}
 	}

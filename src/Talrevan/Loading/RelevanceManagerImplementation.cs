@@ -22,7 +22,7 @@ namespace Talrevan.Loading
 		private void InitMonoBehaviour()
 		{
 			var go = new GameObject();
-			go.name = "Revelance Manager";
+			go.name = "Relevance Manager";
 			checker = go.AddComponent<RelevanceChecker>();
 			UnityEngine.Object.DontDestroyOnLoad(go);
 			checker.OnCheckFinish += CheckFinish;
@@ -43,7 +43,7 @@ namespace Talrevan.Loading
 
 namespace Talrevan.Loading
 {
-	public class ScenesManagerModule : Module
+	public class RelevanceManagerModule : Module
 	{
 		public override void RegisterTypes(Container container)
 		{
