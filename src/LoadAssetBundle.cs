@@ -52,8 +52,7 @@ public class LoadAssetBundle
 
     private string CopyABToTemp(string url, string path)
     {
-        var newFilePath = url;
-        return newFilePath;
+        return url;
     }
 
     public bool UpdateProgress(out float progress, out AssetBundle assetBundle)

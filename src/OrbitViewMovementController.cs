@@ -103,8 +103,8 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 				Vector3 resVec = Vector3.zero;
 				resVec = RotationCheck.transform.up * moveVec.z + RotationCheck.transform.right * moveVec.y;
 
-				Vector3 currtrg = orbitViewCamera.Target;
-				orbitViewCamera.Target = currtrg + resVec;			
+				Vector3 currentTarget = orbitViewCamera.Target;
+				orbitViewCamera.Target = currentTarget + resVec;			
 				ev.MarkHandled();
 			}
 		}
@@ -296,8 +296,8 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 		// surface of the model.
 		var hits = Physics.RaycastAll(ray).OrderBy(h => h.distance).ToList();
 		RaycastHit? weaponHit = null;
-		var WeapObj = WeaponFolder;
-		if (WeapObj == null)
+		var weaponObject = WeaponFolder;
+		if (weaponObject == null)
 		{
 			Debug.LogError("Moving parameters will be incorrect");
 		}
@@ -305,7 +305,7 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 		{
 			foreach (var i in hits)
 			{
-				if (TransformHasParent(i.transform, WeapObj.transform))
+				if (TransformHasParent(i.transform, weaponObject.transform))
 				{
 					weaponHit = i;
 					break;
@@ -325,13 +325,13 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 				Vector3 closestPoint;
 				// If the ray misses the model, the depth falls back to the nearest collider
 				// bounds, then to the mesh renderer bounds.
-				if (GetNearestPoint(WeapObj, cam.transform.position, out closestPoint))
+				if (GetNearestPoint(weaponObject, cam.transform.position, out closestPoint))
 				{
 					startMoveTargetDistance = Vector3.Distance(closestPoint, cam.transform.position);
 				}
 				else
 				{
-					Bounds bounds = GetBoundsForMeshRenderers(WeapObj);
+					Bounds bounds = GetBoundsForMeshRenderers(weaponObject);
 					if (moveUseBoundsMidIfTraceFail)
 					{
 						startMoveTargetDistance = Vector3.Distance(bounds.center, cam.transform.position);
@@ -425,21 +425,21 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 
 		var screenSize = new Vector2(Screen.width, Screen.height);
 		var toWorldStart = cam.ScreenToWorldPoint(new Vector3(0, 0, startMoveTargetDistance));
-		var toWorldFromRightConrner = cam.ScreenToWorldPoint(new Vector3(screenSize.x, 0, startMoveTargetDistance));
-		var toWorldFromDownConrner = cam.ScreenToWorldPoint(new Vector3(0, screenSize.y, startMoveTargetDistance));
-		var worldToScreenConstMult = new Vector2(Vector2.Distance(toWorldStart, toWorldFromRightConrner), Vector2.Distance(toWorldStart, toWorldFromDownConrner));
+		var toWorldFromRightCorner = cam.ScreenToWorldPoint(new Vector3(screenSize.x, 0, startMoveTargetDistance));
+		var toWorldFromDownCorner = cam.ScreenToWorldPoint(new Vector3(0, screenSize.y, startMoveTargetDistance));
+		var worldToScreenConstMult = new Vector2(Vector2.Distance(toWorldStart, toWorldFromRightCorner), Vector2.Distance(toWorldStart, toWorldFromDownCorner));
 	
 		// The target moves from the saved start position by the full delta since the gesture
 		// began, not by a step, so repeated events do not add up.
-		orbitViewCamera.Target = startMoveCameraTarget + (toWorldFromRightConrner - toWorldStart) * (moveDeltaPixels.x / Screen.width * movementSpeed) + (toWorldFromDownConrner - toWorldStart) * (moveDeltaPixels.y / Screen.height * movementSpeed);
+		orbitViewCamera.Target = startMoveCameraTarget + (toWorldFromRightCorner - toWorldStart) * (moveDeltaPixels.x / Screen.width * movementSpeed) + (toWorldFromDownCorner - toWorldStart) * (moveDeltaPixels.y / Screen.height * movementSpeed);
 	}
 
 	private void ProcessMove(TouchParameters[] usedTouchesArray)
 	{
-		var curmid = (usedTouchesArray[0].Position + usedTouchesArray[1].Position) * 0.5f;
+		var currentMid = (usedTouchesArray[0].Position + usedTouchesArray[1].Position) * 0.5f;
 		// Start minus current: the target moves opposite to the fingers, so content follows the
 		// drag.
-		var dif = startMoveMidPosition - curmid;
+		var dif = startMoveMidPosition - currentMid;
 		if (Mathf.Approximately(dif.x, 0) && Mathf.Approximately(dif.y, 0))
 			return;
 		
@@ -458,11 +458,11 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 		// is 0.5 in, or 1.27 cm; at mid range the factor is (0.5 + 0.5) * 8 = 8, so distance drops
 		// by about 10.16.
 		float dif = frigerDistanceDif / ScreenDPIAverage * InchToCM * ((0.5f + zoomDifPartOfFullZoomRange) * zoomDistanceDependentMult);
-		var newdist = startZoomDistance - dif;
+		var newDistance = startZoomDistance - dif;
 		// Past a distance limit the excess pinch moves the target along the view axis instead,
 		// using only the change since the last event. InitZoom then rebases the gesture so the
 		// next event measures from the current spread.
-		if (newdist < camData.MinDistance)
+		if (newDistance < camData.MinDistance)
 		{
 			Camera cam = orbitViewCamera.FindComponent<Camera>();
 			float frigerDistanceDif2 = fingerDistance - lastZoomFingerDistance;
@@ -470,7 +470,7 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 			orbitViewCamera.Target += cam.transform.forward * dif2 / zoomLimitMoveSpeedMult * movementSpeed;			
 			InitZoom();
 		}
-		else if (newdist > camData.MaxDistance)
+		else if (newDistance > camData.MaxDistance)
 		{
 			Camera cam = orbitViewCamera.FindComponent<Camera>();
 			float frigerDistanceDif2 = fingerDistance - lastZoomFingerDistance;
@@ -480,7 +480,7 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 		}
 		else
 		{
-			camData.Distance = newdist;
+			camData.Distance = newDistance;
 		}
 		
 		// This must run after the limit branches, because they measure their step from the
@@ -634,8 +634,8 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 					break;
 				// Each finger must move at least half as far as the other, so one finger dragging
 				// while the other rests is not read as a pan.
-				var mindpimove = Mathf.Max(absDXDYFinger0, absDXDYFinger1) * 0.5f;
-				if (absDXDYFinger0 < mindpimove || absDXDYFinger1 < mindpimove)
+				var minFingerMove = Mathf.Max(absDXDYFinger0, absDXDYFinger1) * 0.5f;
+				if (absDXDYFinger0 < minFingerMove || absDXDYFinger1 < minFingerMove)
 					break;
 				SetControlMode(CameraControlMode.Move, 2);
 				return true;
@@ -791,8 +791,8 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 		Vector3 resVec = Vector3.zero;
 		resVec = RotationCheck.transform.forward * moveVec.x + RotationCheck.transform.right * moveVec.y;
 
-		Vector3 currtrg = orbitViewCamera.Target;
-		orbitViewCamera.Target = currtrg + resVec * KeyboardSensivity;
+		Vector3 currentTarget = orbitViewCamera.Target;
+		orbitViewCamera.Target = currentTarget + resVec * KeyboardSensivity;
 	}
 
 }

@@ -51,8 +51,7 @@ public class TargetInfo : MonoBehaviourInject
         {
             get
             {
-                string t = string.Format("{0}\n{1}", TitleTextMessage, TextMessage);
-                return t;
+                return string.Format("{0}\n{1}", TitleTextMessage, TextMessage);
             }
         }
 

@@ -102,7 +102,6 @@ public class uScript_HandleFreeTouchRotate : uScript_HandleMultiTouch
         // Returns radians in -π..π. Equal points give a zero vector and an angle of 0.
         Vector2 direction = pos1 - pos0;
         direction.Normalize();
-        float angle = Mathf.Atan2(direction.y, direction.x);
-        return angle;
+        return Mathf.Atan2(direction.y, direction.x);
     }
 }
