@@ -427,7 +427,6 @@ public class OrbitViewMovementController : MonoBehaviourInject, InputEventTarget
 		var toWorldStart = cam.ScreenToWorldPoint(new Vector3(0, 0, startMoveTargetDistance));
 		var toWorldFromRightCorner = cam.ScreenToWorldPoint(new Vector3(screenSize.x, 0, startMoveTargetDistance));
 		var toWorldFromDownCorner = cam.ScreenToWorldPoint(new Vector3(0, screenSize.y, startMoveTargetDistance));
-		var worldToScreenConstMult = new Vector2(Vector2.Distance(toWorldStart, toWorldFromRightCorner), Vector2.Distance(toWorldStart, toWorldFromDownCorner));
 	
 		// The target moves from the saved start position by the full delta since the gesture
 		// began, not by a step, so repeated events do not add up.

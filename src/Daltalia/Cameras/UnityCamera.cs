@@ -106,7 +106,7 @@ namespace Daltalia.Cameras {
 
         protected virtual TransformController CreateRootController() {
             // The factory resolves on the root container, so the controlled object is handed on.
-            return this.enableSmoothFilter ? (TransformController) this.smoothTransformController : 
+            return this.enableSmoothFilter ? this.smoothTransformController : 
                 this.controllerFactory(TransformControllerImpl.Tag, new ContextOverride[] {
                     new DependecyOverride(typeof(GameObject), "controlledTransform", this.gameObject) });
         }

@@ -96,7 +96,7 @@ namespace Daltalia.DependencyInjection
 
             public T Resolve()
             {
-                return container.Resolve<T>(name, (ContextOverride[])null);
+                return container.Resolve<T>(name, null);
             }
 
             /// <summary>
@@ -105,7 +105,7 @@ namespace Daltalia.DependencyInjection
             /// </summary>
             public T ResolveWithName(string name)
             {
-                return container.Resolve<T>(name, (ContextOverride[])null);
+                return container.Resolve<T>(name, null);
             }
 
             public T ResolveWithNameAndOverrides(string name, IEnumerable<ContextOverride> overrides)

@@ -77,7 +77,7 @@ namespace Daltalia.DependencyInjection
 			}
 		}
 
-		public DowncastingOverride(Type type, object obj): this(type, (string)null, obj) { }
+		public DowncastingOverride(Type type, object obj): this(type, null, obj) { }
 
     public void CheckRegisterCondition(Container container)
     {

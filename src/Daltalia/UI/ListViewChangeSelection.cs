@@ -11,12 +11,12 @@ namespace Daltalia.UI
         /// </summary>
         public void SelectPreviousItem(ListViewImpl selListView)
         {
-            ((ListView)selListView).SelectPreviousItem();
+            selListView.SelectPreviousItem();
         }
 
         public void SelectNextItem(ListViewImpl selListView)
         {
-            ((ListView)selListView).SelectNextItem();
+            selListView.SelectNextItem();
         }
 
         public void SelectPreviousKnownItem(ListViewImpl selListView)

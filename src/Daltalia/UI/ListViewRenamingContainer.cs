@@ -43,7 +43,7 @@ namespace Daltalia.UI
             var baseResult = base.GetItemName(item);
             if (baseResult == null)
             {
-                var listItemImpl = ((Component)item).GetComponent<ListItemImpl>();
+                var listItemImpl = item.GetComponent<ListItemImpl>();
                 if (listItemImpl != null)
                     return listItemImpl.Name;
             }

@@ -10,7 +10,7 @@ namespace Daltalia.UI{
 		{
 			if(comboBox == null)
 			{
-				base.UpdateImage((GameObject)null);
+				base.UpdateImage(null);
 				return;
 			}
 			var selectedItem = comboBox.SelectedItem;
@@ -21,7 +21,7 @@ namespace Daltalia.UI{
 		{
 			if(comboBox == null)
 			{
-				base.UpdateImage((GameObject)null);
+				base.UpdateImage(null);
 				return;
 			}
 			var selectedItem = comboBox.SelectedItem;
@@ -34,7 +34,7 @@ namespace Daltalia.UI{
 			{
 				return;
 			}
-			var selectedItem = comboBox.SelectedItem as ListItemImpl;
+			var selectedItem = comboBox.SelectedItem;
 			if(selectedItem != null)
 			{
 				// The unselected picture is preferred; the selected one is used only when it is

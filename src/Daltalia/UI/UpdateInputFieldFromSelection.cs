@@ -57,7 +57,7 @@ public class UpdateTextFromSelection : UpdateTextFromObject
 	{
 		if(comboBox == null)
 		{
-			base.UpdateText((GameObject)null);
+			base.UpdateText(null);
 			return;
 		}
 		var selectedItem = comboBox.SelectedItem;

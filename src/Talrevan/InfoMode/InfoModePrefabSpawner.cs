@@ -25,7 +25,7 @@ namespace Talrevan.InfoMode
 				int random = Random.Range(0, PrefabsList.Count);
 				// The prefab's rotation is combined with this object's rotation so effects follow
 				// how the weapon is turned.
-				Transform copy = Instantiate(PrefabsList[random], PrefabsList[random].transform.position,  PrefabsList[random].rotation * gameObject.transform.rotation) as Transform;
+				Transform copy = Instantiate(PrefabsList[random], PrefabsList[random].transform.position,  PrefabsList[random].rotation * gameObject.transform.rotation);
 				copy.gameObject.AddComponent<TimedDestructor>();
 				// Only the main copy is parented here; the additional copy stays at the scene
 				// root.
@@ -41,7 +41,7 @@ namespace Talrevan.InfoMode
 			if(AdditionalPrefabs != null && AdditionalPrefabs.Count > 0)
 			{
 				int random = Random.Range(0, AdditionalPrefabs.Count);
-				Transform copy = Instantiate(AdditionalPrefabs[random], AdditionalPrefabs[random].transform.position,  AdditionalPrefabs[random].rotation * gameObject.transform.rotation) as Transform;
+				Transform copy = Instantiate(AdditionalPrefabs[random], AdditionalPrefabs[random].transform.position,  AdditionalPrefabs[random].rotation * gameObject.transform.rotation);
 				copy.gameObject.AddComponent<TimedDestructor>();
 				SpawnsSpeedAdjuster adjuster = copy.gameObject.AddComponent<SpawnsSpeedAdjuster>();
 				adjuster.UseSpeed = UseSpeedCoefficient;
