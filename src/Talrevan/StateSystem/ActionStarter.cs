@@ -727,9 +727,7 @@ namespace Talrevan.StateSystem
                 else
                 {
                     HideArrow();
-                    // This name contains a non-Latin character, so references must copy it
-                    // exactly.
-                    IncorreсtDetailClick(b);
+                    IncorrectDetailClick(b);
                 }
             }
 
@@ -793,7 +791,7 @@ namespace Talrevan.StateSystem
             }
         }
 
-        void IncorreсtDetailClick(BasicAction b)
+        void IncorrectDetailClick(BasicAction b)
         {
             // A wrong pick clears any active highlight, so the correct part then needs two taps
             // again.
