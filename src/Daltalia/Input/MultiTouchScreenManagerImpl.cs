@@ -33,7 +33,7 @@ namespace Daltalia.Input
 		static extern int GetTouchPointCount();
 
 		[DllImport("TouchOverlay", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Auto)]
-		static extern int Initialise(int width, int heigth);
+		static extern int Initialise(int width, int height);
 
 		private Dictionary<int, TouchData> prevTouches = new Dictionary<int, TouchData>();
 		private readonly Dictionary<int, TouchData> newTouches = new Dictionary<int, TouchData>();
